@@ -1,0 +1,19 @@
+using LocalModels.Bean;
+using DataModel;
+using System;
+using UnityEngine;
+
+namespace LocalModels.ModelImpl {
+    public class Cannon_configModelImpl : LocalModel<Cannon_config, Int32> {
+        /// <summary>
+        /// Gives the base loader a fresh bean to build each row. Rows are keyed by ID.
+        /// </summary>
+        protected override BeanBuilder GetBuilder() {
+            return new Cannon_config();
+        }
+        protected override int GetBeanKey(Cannon_config bean) {
+            return bean.ID;
+        }
+    }
+
+}

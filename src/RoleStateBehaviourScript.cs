@@ -1,0 +1,165 @@
+using LocalModels.Bean;
+using UnityEngine;
+
+
+public enum RoleLockType
+{
+    DEFAULT = 0,
+    UNLOCKED,
+    CANNOT_UNLOCK,
+    CAN_UNLOCK
+}
+
+/// <summary>
+/// Shows one selectable role as unlocked, unlockable or locked, with an ice block over locked ones.
+/// setDataId must be called before UpdateData or SelectedRole.
+/// </summary>
+public class RoleStateBehaviourScript : MonoBehaviour
+{
+
+    public RoleLockType m_roleLockType;
+
+    public int m_roleId;
+
+    private Animator m_aniamtor;
+
+    private Gift_Sheet1 gift;
+
+    public GameDataModule GetGameDataModule()
+    {
+	    return Singleton<DataModuleManager>.GetSingleton().GetDataModule<GameDataModule>(DataNames.GAME);
+    }
+    public void UpdateData()
+    {
+        // Role 1 keeps its state, DEFAULT unless set elsewhere, and SelectedRole treats DEFAULT
+        // like UNLOCKED.
+        if (m_roleId==1)
+        {
+        	return;            
+        }
+        LocalModels.Bean.Gift_Sheet1 giftsheet1 = GetGameDataModule().GetGiftDataById(m_roleId);
+
+        // The unlocked list is checked first, so an unlocked role never shows ice whatever the
+        // star count.
+        if (GetGameDataModule().GetRoleUnlockIdList.Contains(m_roleId))
+        {
+            SwitchState(RoleLockType.UNLOCKED);
+        }
+        else if (giftsheet1.NeedStar<= GetGameDataModule().StarCount)
+        {
+            SwitchState(RoleLockType.CAN_UNLOCK);
+        }
+        else
+        {
+            SwitchState(RoleLockType.CANNOT_UNLOCK);
+        }
+    }
+
+    public void setDataId(int id)
+    {
+        m_aniamtor = gameObject.GetComponentInChildren<Animator>();
+        m_roleId = id;
+        gift = GetGameDataModule().GetGiftDataById(id);
+    }
+
+
+    private void PlayAniamtion(string animationName)
+    {
+        if (m_aniamtor == null)
+        {
+            return;
+        }
+        m_aniamtor.Play(animationName, 0, 0);
+    }
+
+    private GameObject m_ice;
+    public void SwitchState(RoleLockType locktype)
+    {
+        m_roleLockType = locktype;
+        switch (locktype)
+        {
+            case RoleLockType.UNLOCKED:
+                PlayAniamtion("idle");
+                DestoryIceGameobject();
+                break;
+            case RoleLockType.CANNOT_UNLOCK:
+                CreateIceGameobject();
+                break;
+            case RoleLockType.CAN_UNLOCK:
+                CreateIceGameobject();
+                break;
+        }
+    }
+    /// <summary>
+    /// 16 selects a usable role, 17 offers to unlock it and 18 reports too few stars. Each carries
+    /// the gift row.
+    /// </summary>
+    public void SelectedRole()
+    {
+        if (m_roleLockType == RoleLockType.CAN_UNLOCK)
+        {
+            PlayAniamtion("pose");
+            Singleton<EventSystem>.GetSingleton().DispatchEvent(new EventObject(17, gift));
+        }
+        else if (m_roleLockType == RoleLockType.DEFAULT)
+        {
+            PlayAniamtion("idle");
+            Singleton<EventSystem>.GetSingleton().DispatchEvent(new EventObject(16, gift));
+        }
+        else if (m_roleLockType == RoleLockType.UNLOCKED)
+        {
+            PlayAniamtion("idle");
+            Singleton<EventSystem>.GetSingleton().DispatchEvent(new EventObject(16, gift));
+        }
+        else if (m_roleLockType == RoleLockType.CANNOT_UNLOCK)
+        {
+            PlayAniamtion("pose");
+            Singleton<EventSystem>.GetSingleton().DispatchEvent(new EventObject(18, gift));
+        }
+    }
+    public void UnSelectedHandler()
+    {
+        PlayAniamtion("pose");
+
+    }
+    /// <summary>
+    /// Only one ice block is created, so repeated UpdateData calls do not stack them. It is
+    /// parented to the role's parent and placed 0.45 above its origin.
+    /// </summary>
+    private void CreateIceGameobject()
+    {
+        if (m_ice == null)
+        {
+            m_ice = Instantiate(ResourcesManager.Load<GameObject>("Prefab/Game/Other/ice"));
+            m_ice.transform.parent = gameObject.transform.parent;
+            m_ice.transform.localPosition=new Vector3(0f,0.45f,0f);
+            m_ice.transform.localScale=Vector3.one;
+        }
+    }
+
+    private void DestoryIceGameobject()
+    {
+        if (m_ice!=null)
+        {
+            Destroy(m_ice);
+        }
+    }
+
+
+    private GameObject m_iceBombEffect;
+    /// <summary>
+    /// Replaces any earlier burst, so only one exists at a time.
+    /// </summary>
+    public void IceBombEffect()
+    {
+        if (m_iceBombEffect != null)
+        {
+            Destroy(m_iceBombEffect);
+        }
+
+        m_iceBombEffect = Instantiate(ResourcesManager.Load<GameObject>("Prefab/Effect/Effect_iceboob"));
+        m_iceBombEffect.transform.parent = gameObject.transform.parent;
+        m_iceBombEffect.transform.localPosition=new Vector3(0,0.45f,0f);
+        m_iceBombEffect.transform.localScale=Vector3.one;
+    }
+}
