@@ -75,7 +75,7 @@ public class AnimationSpriteSheet:MonoBehaviour{
 			   m_index = m_currentClip.m_endFrame;
 		   }
 
-		   if (m_currentClip.m_clipLoop == ClipLoop.loop)
+		   if (m_currentClip.m_clipLoop == ClipLoop.Replay)
 		   {
 			   m_index = m_currentClip.m_startFrame;
 			   StartCoroutine(OnUpdate());

@@ -6,6 +6,11 @@ public class EventSystem : RegisterAble<int, List<EventObserver>>
     {
     }
 
+    public static EventSystem GetSingleton()
+    {
+        return Singleton<EventSystem>.GetSingleton();
+    }
+
     public void SubscribeEvent(int eventId, EventObserver eventObserver)
     {
         List<EventObserver> observers = GetByKey(eventId);

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Collections;
 using System;
 using LocalModels.Bean;
-using Debuger;
 /// <summary>
 /// 开始界面的脚本
 /// </summary>
