@@ -49,6 +49,8 @@ public class MapController : MonoBehaviour
     }
     public void SetInduction(GameObject obj){ //感应物体 
         m_inductionObj = obj;
+        m_deathLine = DeathLine.Builder(obj);
+        m_deathLine.m_listen = true;
     }
 
     private LocalModels.Bean.Cannon_wave curCannonWave;   //当前道具波数
@@ -95,7 +97,7 @@ public class MapController : MonoBehaviour
 			// If that ID is past the element count, the wave is cleared instead.
 			if(createObstacle2Num==waveIdList2.Count){
 				createObstacle2Num=0;
-			  	int cannonwave2Amount=Singleton<LocalModels.LocalModelManager>.GetSingleton().GetCannon_waveModelInstance().GetAllElements().Count;
+			  	int cannonwave2Amount=Singleton<LocalModels.LocalModelManager>.GetSingleton().GetCannon_wave2ModelInstance().GetAllElements().Count;
 				if(curCannonWave2.ID+1<=cannonwave2Amount){
 		 			curCannonWave2=GetGameDataModule().getWave2ById(curCannonWave2.ID+1);
 				 	waveIdList2=GetGameDataModule().getGroupIdList(curCannonWave2);
