@@ -137,7 +137,8 @@ namespace UnityEngine
                 object w = c.m_wait;
                 if (w != null && c.m_frame == Time.frameCount) return;
                 if (w is WaitForSeconds && Time.time < c.m_resumeTime) return;
-                if (w is WWW && !((WWW)w).isDone) return;
+                // The frame waits for a pending download, so that a run does not depend on the network's pace.
+                if (w is WWW) ((WWW)w).Wait();
                 if (w is Coroutine && !((Coroutine)w).m_done) return;
                 IEnumerator top = c.m_stack.Peek();
                 c.m_wait = null;

@@ -181,6 +181,8 @@ namespace UnityEngine
             return uri.Uri.AbsoluteUri;
         }
 
+        internal void Wait() { m_task.Wait(); }
+
         public void Dispose() { }
     }
 
