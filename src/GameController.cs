@@ -123,6 +123,8 @@ public class GameController : MonoBehaviour, EventObserver
                 m_timeInterval = null;
                 UmengUtils.m_builder.SendMessageByID(GAEventType.PLAYFINISH);
                 m_cameraController.m_isListen = false;
+                // The death line stops with the round, so a player falling after a crash does not end it twice.
+                m_mapController.m_deathLine.m_listen = false;
                 // Sent through the event system so every PLAYER observer receives the death.
                 Singleton<EventSystem>.GetSingleton().DispatchEvent(new EventObject((int)EventTypes.PLAYER, PlayerType.DEATH));
                 AudioPlayer.Builder().StopSound();

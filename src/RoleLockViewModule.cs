@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using System;
 
 /// <summary>
-/// Shows the role of the next day. Its button unlocks the role (event 19), marks the next-day role
-/// as taken, hides the next-day button of the start view (event 22) and closes this view.
+/// Shows the role of the next day. From the next day on its button unlocks the role (event 19) and marks
+/// the next-day role as taken; it closes this view and opens the start view again.
 /// </summary>
 public class RoleLockViewModule : ViewModule, ILanguage, Module, EventObserver
 {
@@ -71,8 +71,12 @@ public class RoleLockViewModule : ViewModule, ILanguage, Module, EventObserver
 
     private void OnClickUnlockButton(GameObject obj)
     {
-        Singleton<EventSystem>.GetSingleton().DispatchEvent(new EventObject((int)EventTypes.NEXT_DAY_UNLOCK_ROLE, null));
-        GetGameDataModule.PullNextDay = true;
+        // The start view opens this view during the countdown too; the role is only given from the next day on.
+        if (GetGameDataModule.IsNextDay())
+        {
+            Singleton<EventSystem>.GetSingleton().DispatchEvent(new EventObject((int)EventTypes.NEXT_DAY_UNLOCK_ROLE, null));
+            GetGameDataModule.PullNextDay = true;
+        }
         ViewModuleManager.GetSingleton().CloseView(ViewNames.ROLELOCK);
         // Opening the start view again hides its next-day button, now that PullNextDay is set.
         ViewModuleManager.GetSingleton().OpenView(ViewNames.GAME_START_VIEW);
