@@ -27,12 +27,10 @@ namespace UnityEngine
         public override int GetHashCode() { return base.GetHashCode(); }
         public override string ToString() { return name; }
 
-        public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Clone(original, null); }
-        public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Engine.Clone(original, parent); }
+        public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Clone(original, false, Vector3.zero, Quaternion.identity); }
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
-            T copy = (T)Engine.Clone(original, null, true, position, rotation);
-            return copy;
+            return (T)Engine.Clone(original, true, position, rotation);
         }
 
         public static void Destroy(Object obj) { Destroy(obj, 0); }
@@ -47,7 +45,6 @@ namespace UnityEngine
         }
     }
 
-    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
     public enum Space { World, Self }
 
     public class GameObject : Object
@@ -59,8 +56,6 @@ namespace UnityEngine
         public int layer;
         public Transform transform { get; private set; }
         public GameObject gameObject { get { return this; } }
-
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, false) { }
         internal GameObject(string name, bool asset)
         {
@@ -138,8 +133,7 @@ namespace UnityEngine
         }
 
         public void SendMessage(string methodName) { SendMessage(methodName, null); }
-        public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, object value, SendMessageOptions options)
+        public void SendMessage(string methodName, object value)
         {
             if (!activeInHierarchy) return;
             foreach (MonoBehaviour b in m_components.OfType<MonoBehaviour>().ToArray())
@@ -168,7 +162,6 @@ namespace UnityEngine
         public T GetComponentInParent<T>() { return m_gameObject.GetComponentInParent<T>(); }
         public void SendMessage(string methodName) { m_gameObject.SendMessage(methodName); }
         public void SendMessage(string methodName, object value) { m_gameObject.SendMessage(methodName, value); }
-        public bool CompareTag(string t) { return m_gameObject.CompareTag(t); }
     }
 
     public class Behaviour : Component
@@ -181,15 +174,10 @@ namespace UnityEngine
             {
                 if (m_Enabled == value) return;
                 m_Enabled = value;
-                if (this is MonoBehaviour && !gameObject.m_isAsset && gameObject.activeInHierarchy)
-                {
-                    MonoBehaviour b = (MonoBehaviour)this;
-                    if (value && !b.m_awoken) Engine.Awake(b);
-                    else Engine.Call(b, value ? "OnEnable" : "OnDisable", null, false);
-                }
+                MonoBehaviour b = this as MonoBehaviour;
+                if (b != null && b.m_awoken && gameObject.activeInHierarchy) Engine.Call(b, value ? "OnEnable" : "OnDisable", null, false);
             }
         }
-        public bool isActiveAndEnabled { get { return enabled && gameObject.activeInHierarchy; } }
     }
 
     public class Coroutine : YieldInstruction
@@ -210,8 +198,6 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { m_seconds = seconds; }
     }
 
-    public class WaitForEndOfFrame : YieldInstruction { }
-
     public class MonoBehaviour : Behaviour
     {
         internal bool m_awoken, m_started;
@@ -226,7 +212,6 @@ namespace UnityEngine
             Engine.Advance(c);
             return c;
         }
-        public void StopCoroutine(Coroutine c) { if (c != null) { c.m_done = true; m_coroutines.Remove(c); } }
         public void StopAllCoroutines()
         {
             foreach (Coroutine c in m_coroutines) c.m_done = true;
@@ -237,7 +222,6 @@ namespace UnityEngine
         public void CancelInvoke() { m_invokes.Clear(); }
         public void CancelInvoke(string methodName) { m_invokes.RemoveAll(i => i.Key == methodName); }
         public bool IsInvoking(string methodName) { return m_invokes.Any(i => i.Key == methodName); }
-        public static void print(object message) { Debug.Log(message); }
     }
 
     public class Transform : Component, IEnumerable
@@ -251,7 +235,6 @@ namespace UnityEngine
         public Vector3 localPosition { get { return m_localPosition; } set { m_localPosition = value; } }
         public Quaternion localRotation { get { return m_localRotation; } set { m_localRotation = value; } }
         public Vector3 localScale { get { return m_localScale; } set { m_localScale = value; } }
-        public Vector3 localEulerAngles { get { return m_localRotation.eulerAngles; } set { m_localRotation = Quaternion.Euler(value); } }
 
         public Vector3 position
         {
@@ -270,7 +253,6 @@ namespace UnityEngine
         public Vector3 forward { get { return rotation * Vector3.forward; } }
 
         public Transform parent { get { return m_parent; } set { SetParent(value, true); } }
-        public Transform root { get { return m_parent == null ? this : m_parent.root; } }
 
         public void SetParent(Transform newParent) { SetParent(newParent, true); }
         public void SetParent(Transform newParent, bool worldPositionStays)
@@ -303,13 +285,11 @@ namespace UnityEngine
             Vector3 v = Quaternion.Inverse(m_localRotation) * (local - m_localPosition);
             return new Vector3(v.x / m_localScale.x, v.y / m_localScale.y, v.z / m_localScale.z);
         }
-        public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
 
         public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z), Space.Self); }
         public void Translate(float x, float y, float z, Space space) { Translate(new Vector3(x, y, z), space); }
         public void Translate(Vector3 t) { Translate(t, Space.Self); }
         public void Translate(Vector3 t, Space space) { position = position + (space == Space.Self ? rotation * t : t); }
-        public void Rotate(float x, float y, float z) { m_localRotation = m_localRotation * Quaternion.Euler(x, y, z); }
 
         public int childCount { get { return m_children.Count; } }
         public Transform GetChild(int index) { return m_children[index]; }

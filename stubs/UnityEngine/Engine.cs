@@ -59,7 +59,7 @@ namespace UnityEngine
             }
             foreach (MonoBehaviour b in s_behaviours.ToArray())
             {
-                foreach (Coroutine c in b.m_coroutines.ToArray()) if (Live(b)) Advance(c);
+                foreach (Coroutine c in b.m_coroutines.ToArray()) if (!b.m_destroyed && b.gameObject.activeInHierarchy) Advance(c);
             }
             foreach (MonoBehaviour b in s_behaviours.ToArray()) if (b.m_started && Live(b)) Call(b, "LateUpdate", null, false);
             Physics.Simulate(Time.deltaTime, s_objects.Where(g => !g.m_destroyed && g.activeInHierarchy).ToList());
@@ -74,10 +74,10 @@ namespace UnityEngine
             MonoBehaviour b = c as MonoBehaviour;
             if (b == null) return;
             s_behaviours.Add(b);
-            if (b.gameObject.activeInHierarchy && b.enabled) Awake(b);
+            if (b.gameObject.activeInHierarchy) Awake(b);
         }
 
-        internal static void Awake(MonoBehaviour b)
+        static void Awake(MonoBehaviour b)
         {
             b.m_awoken = true;
             Call(b, "Awake", null, false);
@@ -88,12 +88,12 @@ namespace UnityEngine
         {
             foreach (MonoBehaviour b in g.GetComponentsInChildren<MonoBehaviour>(true))
             {
-                if (b.m_destroyed || !b.enabled || b.gameObject.activeInHierarchy != nowActive) continue;
+                if (b.m_destroyed || b.gameObject.activeInHierarchy != nowActive) continue;
                 if (nowActive && !b.m_awoken) Awake(b);
                 else
                 {
                     if (!nowActive) b.StopAllCoroutines();
-                    Call(b, nowActive ? "OnEnable" : "OnDisable", null, false);
+                    if (b.enabled) Call(b, nowActive ? "OnEnable" : "OnDisable", null, false);
                 }
             }
         }
@@ -209,12 +209,11 @@ namespace UnityEngine
 
         // ---- Instantiate: copies a tree with Unity's serialization rules; references inside it point into the copy.
 
-        internal static Object Clone(Object original, Transform parent, bool place = false, Vector3 position = default(Vector3), Quaternion rotation = default(Quaternion))
+        internal static Object Clone(Object original, bool place, Vector3 position, Quaternion rotation)
         {
             GameObject source = original is GameObject ? (GameObject)original : ((Component)original).gameObject;
             Dictionary<Object, Object> map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
             GameObject copy = CopyTree(source, map);
-            if (parent != null) copy.transform.SetParent(parent, false);
             if (place) { copy.transform.position = position; copy.transform.rotation = rotation; }
             foreach (KeyValuePair<Object, Object> pair in map.ToArray())
             {

@@ -46,7 +46,6 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public bool useGravity = true;
-        public bool isKinematic;
         public Vector3 velocity;
         public RigidbodyConstraints constraints;
     }
@@ -93,7 +92,6 @@ namespace UnityEngine
         {
             foreach (Rigidbody body in live.SelectMany(g => g.GetComponents<Rigidbody>()))
             {
-                if (body.isKinematic) continue;
                 if (body.useGravity) body.velocity += gravity * dt;
                 Vector3 step = body.velocity * dt;
                 RigidbodyConstraints c = body.constraints;
@@ -185,16 +183,13 @@ namespace UnityEngine
     /// <summary>An orthographic camera looking along +z; screen points are pixels from the bottom left.</summary>
     public class Camera : Behaviour
     {
-        public bool orthographic = true;
         public float orthographicSize = 10;
         public float nearClipPlane = 0.3f;
         public float aspect { get { return (float)Screen.width / Screen.height; } }
-        public int pixelWidth { get { return Screen.width; } }
-        public int pixelHeight { get { return Screen.height; } }
 
         public static Camera main
         {
-            get { return Object.FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled && c.CompareTag("MainCamera")); }
+            get { return Object.FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled && c.gameObject.CompareTag("MainCamera")); }
         }
 
         public Vector3 ScreenToWorldPoint(Vector3 p)

@@ -12,19 +12,14 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
         public static float time { get; private set; }
-        public static float unscaledTime { get; private set; }
-        public static float realtimeSinceStartup { get { return unscaledTime; } }
         public static int frameCount { get; private set; }
         public static float timeScale = 1;
 
-        internal static void Reset() { deltaTime = unscaledDeltaTime = time = unscaledTime = 0; frameCount = 0; timeScale = 1; }
+        internal static void Reset() { deltaTime = time = 0; frameCount = 0; timeScale = 1; }
         internal static void Advance(float dt)
         {
             frameCount++;
-            unscaledDeltaTime = dt;
-            unscaledTime += dt;
             deltaTime = dt * timeScale;
             time += deltaTime;
         }
@@ -34,9 +29,7 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
     }
 
@@ -47,12 +40,11 @@ namespace UnityEngine
         public static Vector3 mousePosition { get; private set; }
         public static int touchCount { get { return s_touches.Count; } }
         public static Touch GetTouch(int index) { return s_touches[index]; }
-        public static Touch[] touches { get { return s_touches.ToArray(); } }
 
         public static void SetTouch(Vector2 position, TouchPhase phase)
         {
             s_touches.Clear();
-            s_touches.Add(new Touch { position = position, phase = phase, deltaPosition = position - (Vector2)mousePosition });
+            s_touches.Add(new Touch { position = position, phase = phase });
             mousePosition = position;
         }
         public static void ClearTouches() { s_touches.Clear(); }
@@ -77,7 +69,6 @@ namespace UnityEngine
     {
         /// <summary>The stand-in device is a phone.</summary>
         public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-        public static bool isEditor { get { return false; } }
 
         /// <summary>The setting UNITY_PERSISTENT_DATA_PATH points it anywhere; by default a folder beside the program.</summary>
         public static string persistentDataPath
@@ -92,7 +83,6 @@ namespace UnityEngine
         }
 
         public static void OpenURL(string url) { Debug.Log("[OpenURL] " + url); }
-        public static void Quit() { }
     }
 
     /// <summary>Kept as JSON in PlayerPrefs.json under Application.persistentDataPath, written on every change.</summary>
@@ -133,9 +123,6 @@ namespace UnityEngine
         public static void SetInt(string key, int value) { Set(key, value); }
         public static void SetFloat(string key, float value) { Set(key, value); }
         public static void SetString(string key, string value) { Set(key, value); }
-        public static bool HasKey(string key) { return s_values.ContainsKey(key); }
-        public static void DeleteKey(string key) { s_values.Remove(key); Save(); }
-        public static void DeleteAll() { s_values.Clear(); Save(); }
     }
 
     /// <summary>A real HTTP GET. The setting UNITY_HOST_MAP ("ads.example=127.0.0.1:8089,...") maps host names to this machine.</summary>
@@ -146,7 +133,6 @@ namespace UnityEngine
         public string url { get; private set; }
         public byte[] bytes { get; private set; }
         public string error { get; private set; }
-        public bool isDone { get { return m_task.IsCompleted; } }
         public string text { get { return bytes == null ? string.Empty : System.Text.Encoding.UTF8.GetString(bytes); } }
 
         public WWW(string url)
