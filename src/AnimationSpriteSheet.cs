@@ -66,7 +66,7 @@ public class AnimationSpriteSheet:MonoBehaviour{
 	   yield return new WaitForSeconds(1 / fps);
 	   SetOffset(m_index);
 	   m_index++;
-	   // The end frame has already been shown above. Unless the loop mode is loop, no new
+	   // The end frame has already been shown above. Unless the loop mode is Replay, no new
 	   // coroutine is started, so playback stops here.
 	   if (m_index > m_currentClip.m_endFrame)
 	   {
