@@ -43,16 +43,17 @@ public class AudioTests
     }
 
     [Fact]
-    public void EffectAudioPlaysItsClipWhenItsObjectStarts()
+    public void ACannonThatBlowsUpPlaysTheBlastOfItsExplosionEffect()
     {
         using (GameRun game = new GameRun())
         {
-            game.Play("wait 0.1");
-            EffectAudio effect = new GameObject("effect").AddComponent<EffectAudio>();
-            effect.audioClip = Resources.Load<AudioClip>("Pack/Music/jinbi1");
-            Assert.DoesNotContain(Sources(), s => s.clip == effect.audioClip);
-            game.Play("wait 0.05");
-            Assert.Contains(Sources(), s => s.clip == effect.audioClip && s.isPlaying);
+            // The first shot lands the player in map1's upper cannon, left there until it blows up.
+            game.Play("wait 2", "click WindowBackground", "wait 1");
+            game.Until(() => game.Controller.m_gameType == GameType.OVER);
+            Assert.DoesNotContain(Sources(), s => s.clip.name == "paofashe1" && s.volume == 1);
+            game.Play("wait 0.02");
+            // Shots play it at 0.3; Effect_baozha's EffectAudio at 1.
+            Assert.Contains(Sources(), s => s.clip.name == "paofashe1" && s.volume == 1 && s.isPlaying);
         }
     }
 }
@@ -90,6 +91,20 @@ public class SpriteSheetTests
             Assert.Contains(new Vector2(0.5f, 0), seen);
             Assert.True(seen.LastIndexOf(new Vector2(0.5f, 0.5f)) > seen.IndexOf(new Vector2(0.5f, 0)));
             Assert.Equal(new Vector2(0.25f, 0), Offset(stop));
+        }
+    }
+
+    [Fact]
+    public void ThePlayersFaceStepsThroughItsBlinkDuringARound()
+    {
+        using (GameRun game = new GameRun())
+        {
+            game.Play("wait 2", "click WindowBackground", "wait 1");
+            Material face = game.Controller.GetPlayerController.GetComponent<Renderer>().materials.Single(m => m.name == "lian");
+            HashSet<Vector2> seen = new HashSet<Vector2>();
+            for (int i = 0; i < 30; i++) { game.Play("wait 0.02"); seen.Add(face.mainTextureOffset); }
+            // All 8 frames of the 4 by 2 sheet.
+            Assert.Equal(8, seen.Count);
         }
     }
 

@@ -39,6 +39,17 @@ public class GameRun : IDisposable
         return m_log.ToString().Substring(start);
     }
 
+    /// <summary>Plays frames of about 1/60 s until done answers true, for at most 20 s.</summary>
+    public void Until(Func<bool> done)
+    {
+        for (int i = 0; i < 1200; i++)
+        {
+            if (done()) return;
+            Play("wait 0.016");
+        }
+        Assert.Fail("never came");
+    }
+
     public GameDataModule Data { get { return DataModuleManager.GetSingleton().GetDataModule<GameDataModule>(DataNames.GAME); } }
     public GameController Controller { get { return Singleton<GameApp>.GetSingleton().GetState<GameState>(StateNames.GAME).GetGameController; } }
     public bool IsOpened(string view) { return ViewModuleManager.GetSingleton().IsOpened(view); }

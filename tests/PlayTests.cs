@@ -40,16 +40,6 @@ public class PlayTests : EventObserver
         return game.Controller.GetMapController.m_maps.First(m => m.transform.position.y == y).transform.Find(name).GetComponent<T>();
     }
 
-    static void Until(GameRun game, Func<bool> done)
-    {
-        for (int i = 0; i < 1200; i++)
-        {
-            if (done()) return;
-            game.Play("wait 0.016");
-        }
-        Assert.Fail("never came");
-    }
-
     /// <summary>Taps and checks that the flight ends in the named cannon of the section at height y.</summary>
     static CannonBase Hop(GameRun game, float y, string name)
     {
@@ -63,7 +53,7 @@ public class PlayTests : EventObserver
     static CannonBase Board(GameRun game, Transform body, float speed)
     {
         float last = body.position.x;
-        Until(game, () => { float x = body.position.x; bool hit = Mathf.Abs(x + Mathf.Sign(x - last) * speed * 0.32f) < 0.3f; last = x; return hit; });
+        game.Until(() => { float x = body.position.x; bool hit = Mathf.Abs(x + Mathf.Sign(x - last) * speed * 0.32f) < 0.3f; last = x; return hit; });
         return Hop(game, 15, "cannon1");
     }
 
@@ -163,7 +153,7 @@ public class PlayTests : EventObserver
         {
             Hop(game, 15, "cannon1");
             game.Play("tap");
-            Until(game, () => Cannon(game) is CannonStill);
+            game.Until(() => Cannon(game) is CannonStill);
             Assert.Equal(0.5f, Time.timeScale);
             Assert.Equal("xuli", Player(game).GetAniamtor.m_state);
             // A tap does nothing while it charges; it fires 0.5 s of slowed time later, back at full speed.
@@ -185,7 +175,7 @@ public class PlayTests : EventObserver
     {
         Transform body = Part<Transform>(game, 15, "cannon1").Find("body1");
         Board(game, body, 2);
-        Until(game, () => body.position.x > 2.2f);
+        game.Until(() => body.position.x > 2.2f);
         game.Play("tap", "wait 0.6");
     }
 
@@ -224,7 +214,7 @@ public class PlayTests : EventObserver
         {
             CannonAim aim = (CannonAim)Hop(game, 15, "cannon1");
             ObstacleBox box = Part<ObstacleBox>(game, 15, "box2");
-            Until(game, () => Mathf.Abs(aim.m_currentAngle) < 2);
+            game.Until(() => Mathf.Abs(aim.m_currentAngle) < 2);
             game.Play("tap", "wait 0.15");
             Assert.Equal(PlayerType.EMISSION, Player(game).m_playerType);
             Assert.All(box.GetComponentsInChildren<Collider>(), c => Assert.False(c.enabled));
@@ -296,9 +286,9 @@ public class PlayTests : EventObserver
             game.Play("wait 4");
             CannonBase held = Part<CannonBase>(game, 15, "cannon3");
             game.Play("tap");
-            Until(game, () => Cannon(game) == held);
+            game.Until(() => Cannon(game) == held);
             float start = Time.time;
-            Until(game, () => held.GetAnimator.m_state == "Bomb");
+            game.Until(() => held.GetAnimator.m_state == "Bomb");
             Assert.Equal(5, Time.time - start, 1);
             Assert.Equal(2, held.GetAnimator.speed);
             Assert.NotNull(held.m_barrel.transform.Find("Effect_dapao"));
@@ -308,13 +298,25 @@ public class PlayTests : EventObserver
             Assert.NotEqual("Bomb", left.GetAnimator.m_state);
             game.Play("wait 1.1");
             Assert.Equal(3, held.GetAnimator.speed);
-            Until(game, () => game.Controller.m_gameType == GameType.OVER);
+            game.Until(() => game.Controller.m_gameType == GameType.OVER);
             Assert.Equal(7, Time.time - start, 1);
             Assert.False(held.m_barrel.activeSelf);
             Assert.True(left.m_barrel.activeSelf);
             Assert.NotNull(held.transform.Find("Effect_baozha"));
             Assert.Equal(PlayerType.DEATH, Player(game).m_playerType);
             Assert.False(Player(game).GetComponent<Rigidbody>().useGravity);
+        }
+    }
+
+    [Fact]
+    public void AMuzzleFlashGoesTwoSecondsAfterItsShot()
+    {
+        using (GameRun game = new GameRun())
+        {
+            game.Play("wait 2", "click WindowBackground", "wait 1.9");
+            Assert.NotNull(GameObject.Find("Effect_paokou"));
+            game.Play("wait 0.2");
+            Assert.Null(GameObject.Find("Effect_paokou"));
         }
     }
 
@@ -352,7 +354,7 @@ public class PlayTests : EventObserver
         using (GameRun game = Round(3))
         {
             CannonAim aim = (CannonAim)Hop(game, 15, "cannon1");
-            Until(game, () => aim.m_currentAngle > 25);
+            game.Until(() => aim.m_currentAngle > 25);
             game.Play("tap", "wait 0.2");
             Assert.Equal(GameType.STARUP, game.Controller.m_gameType);
             game.Play("wait 0.5");
@@ -393,7 +395,7 @@ public class PlayTests : EventObserver
     {
         using (GameRun game = Round())
         {
-            Until(game, () => game.Controller.m_gameType == GameType.OVER);
+            game.Until(() => game.Controller.m_gameType == GameType.OVER);
             PlayerController player = Player(game);
             game.Play("wait 0.7");
             Assert.True(game.IsOpened(ViewNames.PLAY_VIEW));
