@@ -46,7 +46,7 @@ public class AdvertisementController : MonoBehaviour
     {
         yield return new WaitForSeconds(60f);
         TimeSpan timeSpan = DateTimeTool.NowTime - m_starupTime;
-        if (timeSpan.Hours >= 8)
+        if (timeSpan.TotalHours >= 8)
         {
             bool isStartUI = Singleton<ViewModuleManager>.GetSingleton().IsOpened(ViewNames.GAME_START_VIEW);
             if (isStartUI)
@@ -64,6 +64,10 @@ public class AdvertisementController : MonoBehaviour
         {
             UmengUtils.m_builder.SendMessageByID(GAEventType.ADVERTISEMENTLOADJSON_END);
             m_data = new AdvertisementData(w.text);
+            if (!m_data.m_isok)
+            {
+                return;
+            }
             FileManager.CreateDirectory(FilePathDef.m_pagePath);
             string zipPath = FilePathDef.m_pagePath + m_data.m_resInfo;
             string name = Path.GetFileNameWithoutExtension(zipPath);
@@ -99,6 +103,10 @@ public class AdvertisementController : MonoBehaviour
         WWWManager.Load(httpZipPath, (rp, rw) =>
         {
             UmengUtils.m_builder.SendMessageByID(GAEventType.ADVERTISEMENTLOADRES_END);
+            if (FileManager.GetMD5String(rw.bytes) != m_data.m_resMd5)
+            {
+                return;
+            }
             File.WriteAllBytes(zipPath, rw.bytes);
             string error = string.Empty;
             Debuger.Log(FilePathDef.m_pagePath);

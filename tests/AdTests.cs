@@ -153,6 +153,21 @@ public class AdTests
     }
 
     [Fact]
+    public void AZipThatDoesNotMatchItsMd5IsNeitherKeptNorShown()
+    {
+        using (Ads ads = new Ads())
+        using (GameRun game = new GameRun())
+        {
+            ads.Server.ZipMd5 = "0123456789abcdef0123456789abcdef";
+            game.Play("wait 2");
+            Assert.Equal(1, ads.ZipDownloads);
+            Assert.False(File.Exists(game.Folder + "/AdPage/ad1.zip"));
+            Assert.False(Directory.Exists(game.Folder + "/AdPage/ad1"));
+            Assert.False(game.IsOpened(ViewNames.ADVERTISEMENT));
+        }
+    }
+
+    [Fact]
     public void BadJsonOrNoServerShowsNothingAndARoundStillStarts()
     {
         foreach (bool listen in new[] { true, false })
@@ -166,6 +181,7 @@ public class AdTests
                 Assert.False(game.IsOpened(ViewNames.ADVERTISEMENT));
                 Assert.DoesNotContain("ADVERTISEMENTCANSHOW", log);
                 Assert.Equal(listen, log.Contains("ADVERTISEMENTLOADJSON_END"));
+                Assert.DoesNotContain(ads.Server.Requests, r => r.StartsWith("/ad/"));
                 game.Play("click WindowBackground", "wait 1");
                 Assert.True(game.IsOpened(ViewNames.PLAY_VIEW));
             }
