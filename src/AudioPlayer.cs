@@ -66,7 +66,7 @@ public class AudioPlayer : MonoBehaviour
         AudioSource audioPlayer = audioObj.AddComponent<AudioSource>();
         audioPlayer.clip = audioClip;
         audioPlayer.volume = audioVolume;
-        audioPlayer.volume = volume;
+        audioPlayer.volume *= volume;
         audioPlayer.Play();
 
         CoroutineManager.CreateCoroutine(CoroutineManagerType.AUDIO, WaitDestroyAudio(audioPlayer.clip.length, audioPlayer));

@@ -17,7 +17,7 @@ public class AudioUtil : MonoBehaviour {
     }
 
     /// <summary>
-    /// Always plays at volume 1.
+    /// Always plays at volume 1 of the effect volume.
     /// </summary>
     public static void PlayAudio(string audioName) {
         music.PlayAudio (audioName, 1);

@@ -120,7 +120,8 @@ public class MapController : MonoBehaviour
 			}else{
 				if(createObstacleNum==waveIdList.Count){ //若数量达到要求
 					createObstacleNum=0;
-					curCannonWave=GetGameDataModule().getWaveById(curCannonWave.ID+1   );
+					// Past the table's last wave, the last wave repeats.
+					curCannonWave=GetGameDataModule().getWaveById(curCannonWave.ID+1   ) ?? curCannonWave;
 					waveIdList=GetGameDataModule().getGroupIdList(curCannonWave); //加载下一波数据
 				}
 				createObstacleNum++;

@@ -189,8 +189,8 @@ public class PlayerController : MonoBehaviour
             rigidbody.useGravity = true;
             rigidbody.constraints = RigidbodyConstraints.None;
             rigidbody.constraints = RigidbodyConstraints.FreezePositionZ;
-            rigidbody.constraints = RigidbodyConstraints.FreezeRotationX;
-            rigidbody.constraints = RigidbodyConstraints.FreezeRotationY;
+            rigidbody.constraints |= RigidbodyConstraints.FreezeRotationX;
+            rigidbody.constraints |= RigidbodyConstraints.FreezeRotationY;
         }
     }
     /// <summary>

@@ -32,13 +32,14 @@ public class AudioTests
         using (GameRun game = new GameRun())
         {
             PlayerPrefs.SetFloat("MusicValue", 0.5f);
+            PlayerPrefs.SetFloat("EffectValue", 0.5f);
             game.Play("wait 0.1");
             AudioUtil.PlaySound("Pack/Music/BGM");
             Assert.Equal(0.5f, Sources()[0].volume);
             AudioUtil.setSound(0.2f);
             Assert.Equal(0.2f, Sources()[0].volume);
             AudioUtil.PlayAudio("Pack/Music/Button");
-            Assert.Contains(Sources(), s => s.clip.name == "Button" && s.volume == 1);
+            Assert.Contains(Sources(), s => s.clip.name == "Button" && s.volume == 0.5f);
         }
     }
 

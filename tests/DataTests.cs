@@ -208,7 +208,9 @@ public class DataTests
             PlayRound(game);
             Assert.Equal(simple.Skip(2).Take(5), Enumerable.Range(0, 5).Select(i => game.Controller.GetMapController.GetObstacleId()));
             Replay(game);
-            Assert.Equal(main.Skip(2).Take(5), Enumerable.Range(0, 5).Select(i => game.Controller.GetMapController.GetObstacleId()));
+            // Past the main table's last wave, the last wave repeats.
+            List<int> last = Waves(new[] { tables.GetCannon_waveModelInstance().GetAllElements().Last().Group });
+            Assert.Equal(main.Skip(2).Concat(last).Concat(last), Enumerable.Range(0, main.Count - 2 + 2 * last.Count).Select(i => game.Controller.GetMapController.GetObstacleId()));
         }
     }
 }

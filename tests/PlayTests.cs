@@ -188,6 +188,8 @@ public class PlayTests : EventObserver
             Assert.Equal(GameType.OVER, game.Controller.m_gameType);
             Assert.Equal(PlayerType.DEATH, Player(game).m_playerType);
             Assert.True(Player(game).GetComponent<Rigidbody>().useGravity);
+            Assert.Equal(RigidbodyConstraints.FreezePositionZ | RigidbodyConstraints.FreezeRotationX | RigidbodyConstraints.FreezeRotationY,
+                Player(game).GetComponent<Rigidbody>().constraints);
             float y = Player(game).transform.position.y;
             Assert.InRange(y, 26, 28);
             game.Play("wait 0.5");
