@@ -119,6 +119,8 @@ public class AnimationSpriteSheet:MonoBehaviour{
 	   m_currentClip = clip;
 	   m_index = m_currentClip.m_startFrame;
 	   SetOffset(m_index);
+	   // The start frame is shown now, so the first wait ends on the next one.
+	   if (m_index < m_currentClip.m_endFrame) m_index++;
 	   StartCoroutine(OnUpdate());
    }
 

@@ -40,8 +40,8 @@ public class CannonAimAndMobile : CannonBase {
 					"movetopath", true,
 					"easetype", iTween.EaseType.linear,
 					"looptype", iTween.LoopType.pingPong));
+				m_itween = m_cannon.GetComponent<iTween>();
 			}
-			m_itween = m_cannon.GetComponent<iTween>();
 		}
 		m_isStop = false;
 	}

@@ -412,6 +412,11 @@ public class GameStartViewModule : ViewModule,ILanguage
     private IEnumerator Wait()
     {
         yield return new WaitForSeconds(0.5f);
+        // A button hidden in the meantime (NULL state) ends the countdown.
+        if (!m_nextDayButton.m_button.activeSelf)
+        {
+            yield break;
+        }
         TimeSpan timespan = RestText();
         if (timespan <= TimeSpan.Zero)
         {

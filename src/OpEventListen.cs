@@ -101,6 +101,9 @@ public class OpEventListen : MonoBehaviour
         {
             if (Input.GetTouch(0).phase == TouchPhase.Began)
             {
+                // Reset on press, as OnWindow does, so a drag whose release came in a two-touch frame
+                // cannot leave it stuck on.
+                isDrag = false;
                 ClickStart(Input.GetTouch(0).position);
                 // Input.mousePosition is used, not the touch position, so moveX below measures
                 // against the same source on release.
