@@ -125,7 +125,7 @@ public abstract class CannonBase:MonoBehaviour {
     public abstract float GetCurrentAngle();
 
 	protected virtual void OnCollisionRegister (Collision collision) {
-		Singleton<EventSystem>.GetSingleton().DispatchEvent(new EventObject(4,this));
+		Singleton<EventSystem>.GetSingleton().DispatchEvent(new EventObject((int)EventTypes.SWITCH_CANNON,this));
 	}
 
 	public Quaternion AxialEuler (Quaternion rotation) {
@@ -157,7 +157,7 @@ public abstract class CannonBase:MonoBehaviour {
 		// Speed 2 now, raised to 3 after one second by changeAnimatorSpeed.
 		m_animator.speed = 2;
 		PlayAnimation("Bomb");
-		Singleton<EventSystem>.GetSingleton().DispatchEvent(new EventObject(11,2.0f));
+		Singleton<EventSystem>.GetSingleton().DispatchEvent(new EventObject((int)EventTypes.BOMB,2.0f));
 		Invoke("changeAnimatorSpeed", 1f);
 		Invoke("BombShink",GetGameDataModule().getConfigData().bombShrinkTime);
 		// Drops any further queued call of this method.
@@ -183,8 +183,8 @@ public abstract class CannonBase:MonoBehaviour {
 		BombEffect.transform.localRotation=Quaternion.identity;
         // Hides the barrel, so the exploded cannon no longer shows it.
         m_barrel.SetActive(false);
-		Singleton<EventSystem>.GetSingleton().DispatchEvent(new EventObject(1, GameType.OVER));
-		Singleton<EventSystem>.GetSingleton().DispatchEvent(new EventObject(2, OverType.DELAY_OVER));
+		Singleton<EventSystem>.GetSingleton().DispatchEvent(new EventObject((int)EventTypes.GAME, GameType.OVER));
+		Singleton<EventSystem>.GetSingleton().DispatchEvent(new EventObject((int)EventTypes.GAMEOVER, OverType.DELAY_OVER));
 		CancelInvoke("BombShink");
 	}
 	public void changeAnimatorSpeed()

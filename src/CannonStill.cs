@@ -29,7 +29,7 @@ public class CannonStill : CannonBase {
 	/// </summary>
 	protected override void OnCollisionRegister (Collision collision) {
 		base.OnCollisionRegister (collision);
-        Singleton<EventSystem>.GetSingleton().DispatchEvent(new EventObject(10, false));
+        Singleton<EventSystem>.GetSingleton().DispatchEvent(new EventObject((int)EventTypes.CONTROL_OP, false));
 
 		StartCoroutine (WaitEmission ());
 	}
@@ -39,7 +39,7 @@ public class CannonStill : CannonBase {
 	/// </summary>
 	IEnumerator WaitEmission () {
 		yield return new WaitForSeconds (m_timeEmission);
-        Singleton<EventSystem>.GetSingleton().DispatchEvent(new EventObject(3, PlayerType.EMISSION));
+        Singleton<EventSystem>.GetSingleton().DispatchEvent(new EventObject((int)EventTypes.PLAYER, PlayerType.EMISSION));
    
     }
 

@@ -50,7 +50,7 @@ public class DeathLine:MonoBehaviour {
 		transform.Translate (0, distance, 0);
 		// Fires game over once, then stops moving, because m_listen is cleared.
 		if (transform.position.y >= m_inductionObj.transform.position.y) {
-			Singleton<EventSystem>.GetSingleton().DispatchEvent(new EventObject(1, GameType.OVER));
+			Singleton<EventSystem>.GetSingleton().DispatchEvent(new EventObject((int)EventTypes.GAME, GameType.OVER));
 			m_listen = false;
 		}
 	}

@@ -39,7 +39,7 @@ public class EdgeController : MonoBehaviour
             || position.y > m_targetY + 2 * camera.orthographicSize)
         {
             m_isOver = true;
-            Singleton<EventSystem>.GetSingleton().DispatchEvent(new EventObject(1, GameType.OVER));
+            Singleton<EventSystem>.GetSingleton().DispatchEvent(new EventObject((int)EventTypes.GAME, GameType.OVER));
         }
     }
 

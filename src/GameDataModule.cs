@@ -29,16 +29,16 @@ public class GameDataModule : DataModule
 
     public void SubscribeEvents(EventSystem eventSystem)
     {
-        eventSystem.SubscribeEvent(1, this);
-        eventSystem.SubscribeEvent(8, this);
-        eventSystem.SubscribeEvent(21, this);
+        eventSystem.SubscribeEvent((int)EventTypes.GAME, this);
+        eventSystem.SubscribeEvent((int)EventID.ADD_GOLD, this);
+        eventSystem.SubscribeEvent((int)EventID.ADD_STAR, this);
     }
 
     public void HandleEvent(EventObject eventObject)
     {
         switch (eventObject.m_eventId)
         {
-            case 1:
+            case (int)EventTypes.GAME:
                 // Reset without sending the score event, so a new round starts silently at 0.
                 if ((GameType)eventObject.m_eventObject == GameType.LOAD)
                 {
@@ -48,11 +48,11 @@ public class GameDataModule : DataModule
                     m_isSimpleWaveRead = false;
                 }
                 break;
-            case 8:
+            case (int)EventID.ADD_GOLD:
                 m_goldCount = (int)eventObject.m_eventObject;
                 UpdateAllCount();
                 break;
-            case 21:
+            case (int)EventID.ADD_STAR:
                 StarCount = (int)eventObject.m_eventObject;
                 break;
         }
@@ -94,7 +94,7 @@ public class GameDataModule : DataModule
         m_allCount = m_distance + m_goldCount;
         if ((int)m_allCount != oldScore)
         {
-            Singleton<EventSystem>.GetSingleton().DispatchEvent(new EventObject(5, null));
+            Singleton<EventSystem>.GetSingleton().DispatchEvent(new EventObject((int)EventTypes.SCORE, null));
         }
     }
 
@@ -196,7 +196,7 @@ public class GameDataModule : DataModule
         string list = PlayerPrefs.GetString("RoleUnlockIdList", "");
         PlayerPrefs.SetString("RoleUnlockIdList", list == string.Empty ? id.ToString() : list + "," + id);
         StarCount -= GetGiftDataById(id).NeedStar;
-        Singleton<EventSystem>.GetSingleton().DispatchEvent(new EventObject(21, StarCount));
+        Singleton<EventSystem>.GetSingleton().DispatchEvent(new EventObject((int)EventID.ADD_STAR, StarCount));
     }
 
     /// <summary>

@@ -27,14 +27,14 @@ public class LanguageDataModule : DataModule
     public void SubscribeEvents(EventSystem eventSystem)
     {
         // Event 24 carries the chosen LanguageType.
-        eventSystem.SubscribeEvent(24, this);
+        eventSystem.SubscribeEvent((int)EventType.HANDLE_LANGUAGE_CHANGE, this);
     }
 
     public void HandleEvent(EventObject eventObject)
     {
         switch (eventObject.m_eventId)
         {
-            case 24:
+            case (int)EventType.HANDLE_LANGUAGE_CHANGE:
                 SetCurrentLanguage((LanguageType)eventObject.m_eventObject);
                 break;
         }

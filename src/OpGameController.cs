@@ -18,11 +18,11 @@ public class OpGameController {
     public void OnClickStart(UnityEngine.Vector3 point)
     {
         // Every press outside the UI dispatches event 3, including presses that turn into drags.
-        Singleton<EventSystem>.GetSingleton().DispatchEvent(new EventObject(3, PlayerType.EMISSION));
+        Singleton<EventSystem>.GetSingleton().DispatchEvent(new EventObject((int)EventTypes.PLAYER, PlayerType.EMISSION));
     }
 
     public void OnDragMove(float deltaX) {
-         Singleton<EventSystem>.GetSingleton().DispatchEvent(new EventObject(14, (object)deltaX));
+         Singleton<EventSystem>.GetSingleton().DispatchEvent(new EventObject((int)EventTypes.UPDATE_MOVE, (object)deltaX));
     }
 
     /// <summary>
@@ -35,7 +35,7 @@ public class OpGameController {
         // it can play.
         if (Singleton<ViewModuleManager>.GetSingleton().IsOpened(ViewNames.GAME_START_VIEW) && gameController != null && gameController.selectScript != null && gameController.selectScript.CanPlay())
         {
-            Singleton<EventSystem>.GetSingleton().DispatchEvent(new EventObject(23, null));
+            Singleton<EventSystem>.GetSingleton().DispatchEvent(new EventObject((int)EventType.HANDLE_NEXT_DATE_DIRECT_PLAY, null));
         }
     }
 

@@ -234,7 +234,7 @@ public class ReportViewModule : ViewModule, ILanguage
     #region 事件
     public void SubscribeEvents(EventSystem eventSystem)
     {
-        eventSystem.SubscribeEvent(24, this);
+        eventSystem.SubscribeEvent((int)EventType.HANDLE_LANGUAGE_CHANGE, this);
     }
 
     public void HandleEvent(EventObject eventObject)
@@ -247,7 +247,7 @@ public class ReportViewModule : ViewModule, ILanguage
         }
         switch (eventObject.m_eventId)
         {
-            case 24:
+            case (int)EventType.HANDLE_LANGUAGE_CHANGE:
                 // Event 24 carries the new LanguageType as its payload; the cast throws if another
                 // type is sent under this id.
                 LanguageType _languageType = (LanguageType)(eventObject.m_eventObject);
@@ -302,8 +302,8 @@ public class ReportViewModule : ViewModule, ILanguage
                 GetGameDataModule().CurrentPackageID++;
 
                 // 增加相应数量的星星
-                Singleton<EventSystem>.GetSingleton().DispatchEvent(new EventObject(21, GetGameDataModule().StarCount + starCount));
-                Singleton<EventSystem>.GetSingleton().DispatchEvent(new EventObject(20, null));
+                Singleton<EventSystem>.GetSingleton().DispatchEvent(new EventObject((int)EventID.ADD_STAR, GetGameDataModule().StarCount + starCount));
+                Singleton<EventSystem>.GetSingleton().DispatchEvent(new EventObject((int)EventTypes.GIFT_OPEN_ROLE, null));
 
                 ParticleSystemTool.Play(m_effectStarUI);
 
@@ -427,7 +427,7 @@ public class ReportViewModule : ViewModule, ILanguage
     public void OnClickUnLock(UnityEngine.GameObject gameobject)
     {
         // 发送事件通知状态栏隐藏状态（UI消失）
-        Singleton<EventSystem>.GetSingleton().DispatchEvent(new EventObject(22, null));
+        Singleton<EventSystem>.GetSingleton().DispatchEvent(new EventObject((int)EventType.AFTER_BACK_TO_HOME_PROCESSOR, null));
         // 隐藏当前界面
         Singleton<ViewModuleManager>.GetSingleton().CloseView(ViewNames.REPORT_VIEW);
         // Unlock goes back to the start view with the status bar hidden by event 22; unlike
@@ -446,7 +446,7 @@ public class ReportViewModule : ViewModule, ILanguage
         // returns for this lookup to find it.
         Singleton<ViewModuleManager>.GetSingleton().GetViewModule<GameStartViewModule>(ViewNames.GAME_START_VIEW).SetActiveLogo(false);
         // Event 13 with START resets the camera size for a new round.
-        Singleton<EventSystem>.GetSingleton().DispatchEvent(new EventObject(13, CameraSizeType.START));
+        Singleton<EventSystem>.GetSingleton().DispatchEvent(new EventObject((int)EventTypes.CAMERA_SIZE_TYPE, CameraSizeType.START));
 
         AudioPlayer.Builder().PlayAudio("Pack/Music/Button", 1f);
     }

@@ -50,7 +50,7 @@ public class RoleLockViewModule : ViewModule, ILanguage, Module, EventObserver
 
     public void SubscribeEvents(EventSystem eventSystem)
     {
-        eventSystem.SubscribeEvent(24, this);
+        eventSystem.SubscribeEvent((int)EventType.HANDLE_LANGUAGE_CHANGE, this);
     }
 
     public void HandleEvent(EventObject eventObject)
@@ -62,7 +62,7 @@ public class RoleLockViewModule : ViewModule, ILanguage, Module, EventObserver
 
         switch (eventObject.m_eventId)
         {
-            case 24:
+            case (int)EventType.HANDLE_LANGUAGE_CHANGE:
                 LanguageType languageType = (LanguageType)eventObject.m_eventObject;
                 OnLanguageChange(languageType);
                 break;

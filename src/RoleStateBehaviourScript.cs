@@ -91,30 +91,30 @@ public class RoleStateBehaviourScript : MonoBehaviour
         }
     }
     /// <summary>
-    /// 16 selects a usable role, 17 offers to unlock it and 18 reports too few stars. Each carries
-    /// the gift row.
+    /// UNLOCKED selects a usable role, CAN_UNLOCK offers to unlock it and LOCKED reports too few
+    /// stars. Each carries the gift row.
     /// </summary>
     public void SelectedRole()
     {
         if (m_roleLockType == RoleLockType.CAN_UNLOCK)
         {
             PlayAniamtion("pose");
-            Singleton<EventSystem>.GetSingleton().DispatchEvent(new EventObject(17, gift));
+            Singleton<EventSystem>.GetSingleton().DispatchEvent(new EventObject((int)EventType.HOME_HANDLE_ROLE_LOCK_CAN_UNLOCK, gift));
         }
         else if (m_roleLockType == RoleLockType.DEFAULT)
         {
             PlayAniamtion("idle");
-            Singleton<EventSystem>.GetSingleton().DispatchEvent(new EventObject(16, gift));
+            Singleton<EventSystem>.GetSingleton().DispatchEvent(new EventObject((int)EventType.HOME_HANDLE_ROLE_LOCK_UNLOCKED, gift));
         }
         else if (m_roleLockType == RoleLockType.UNLOCKED)
         {
             PlayAniamtion("idle");
-            Singleton<EventSystem>.GetSingleton().DispatchEvent(new EventObject(16, gift));
+            Singleton<EventSystem>.GetSingleton().DispatchEvent(new EventObject((int)EventType.HOME_HANDLE_ROLE_LOCK_UNLOCKED, gift));
         }
         else if (m_roleLockType == RoleLockType.CANNOT_UNLOCK)
         {
             PlayAniamtion("pose");
-            Singleton<EventSystem>.GetSingleton().DispatchEvent(new EventObject(18, gift));
+            Singleton<EventSystem>.GetSingleton().DispatchEvent(new EventObject((int)EventType.HOME_HANDLE_ROLE_LOCK_LOCKED, gift));
         }
     }
     public void UnSelectedHandler()

@@ -143,7 +143,7 @@ public class SelectRoleBehaviourScript : MonoBehaviour
         }
         int starCount = GetGameDataModule().StarCount;
         GetGameDataModule().ResolveRole(m_roles[index].m_roleId);
-        Singleton<EventSystem>.GetSingleton().DispatchEvent(new EventObject(21, starCount));
+        Singleton<EventSystem>.GetSingleton().DispatchEvent(new EventObject((int)EventID.ADD_STAR, starCount));
         UpdateUnLock(m_roles[index].m_roleId);
         Select(index);
     }

@@ -117,7 +117,7 @@ public class SettingViewModule : ViewModule,ILanguage, Module,EventObserver
     {
         // Event 24 carries a LanguageType and event 25 carries a bool, as dispatched by
         // OnLanguageEvent and OnMusicEvent. The casts in HandleEvent rely on those payload types.
-        eventSystem.SubscribeEvent(24, this);
+        eventSystem.SubscribeEvent((int)EventType.HANDLE_LANGUAGE_CHANGE, this);
         eventSystem.SubscribeEvent(25, this);
     }
 
@@ -131,7 +131,7 @@ public class SettingViewModule : ViewModule,ILanguage, Module,EventObserver
         }
         switch (eventObject.m_eventId)
         {
-            case 24:
+            case (int)EventType.HANDLE_LANGUAGE_CHANGE:
                 // This unboxing cast throws InvalidCastException if the payload is anything other
                 // than a LanguageType.
                 LanguageType languageType = (LanguageType)eventObject.m_eventObject;
@@ -179,7 +179,7 @@ public class SettingViewModule : ViewModule,ILanguage, Module,EventObserver
         // Only the event is dispatched. The highlight and labels update when event 24 comes back
         // through HandleEvent, not directly here.
         EventSystem.GetSingleton().DispatchEvent(new EventObject(
-            24, languageType));
+            (int)EventType.HANDLE_LANGUAGE_CHANGE, languageType));
     }
 
     /// <summary>

@@ -63,7 +63,7 @@ public class ShareViewModule : ViewModule,ILanguage, Module,EventObserver
  */
     public void SubscribeEvents(EventSystem eventSystem)
     {
-        eventSystem.SubscribeEvent(24, this);
+        eventSystem.SubscribeEvent((int)EventType.HANDLE_LANGUAGE_CHANGE, this);
     }
 
     public void HandleEvent(EventObject eventObject)
@@ -75,7 +75,7 @@ public class ShareViewModule : ViewModule,ILanguage, Module,EventObserver
 
         switch (eventObject.m_eventId)
         {
-            case 24:
+            case (int)EventType.HANDLE_LANGUAGE_CHANGE:
                 LanguageType type = (LanguageType)eventObject.m_eventObject;
                 OnLanguageChange(type);
                 break;

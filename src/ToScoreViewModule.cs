@@ -48,7 +48,7 @@ public class ToScoreViewModule : ViewModule, ILanguage, Module,EventObserver
  */
     public void SubscribeEvents(EventSystem eventSystem)
     {
-        eventSystem.SubscribeEvent(24, this);
+        eventSystem.SubscribeEvent((int)EventType.HANDLE_LANGUAGE_CHANGE, this);
     }
 
     public void HandleEvent(EventObject eventObject)
@@ -58,7 +58,7 @@ public class ToScoreViewModule : ViewModule, ILanguage, Module,EventObserver
 
         switch(eventObject.m_eventId)
         {
-            case 24:
+            case (int)EventType.HANDLE_LANGUAGE_CHANGE:
                 LanguageType languageType = (LanguageType)eventObject.m_eventObject;
                 OnLanguageChange(languageType);
                 break;
