@@ -30,7 +30,7 @@ public class AdvertisementController : MonoBehaviour
     private string m_resourcesHttpPath = "http://res.example/ad/";
     private string m_zipPath;
     private string m_unzipPath;
-    private DateTime m_starupTime;
+    private DateTime m_startupTime;
     void Start()
     {
         string packageName = "tapshoot";
@@ -38,21 +38,21 @@ public class AdvertisementController : MonoBehaviour
         string platform = GetPlatformAbbreviatedByPlatform(Application.platform);
         string version = "v2";
         m_httpPath = m_httpPath + packageName + "_" + languageAbbreviated + "_" + platform + "_" + version + "%22%7D";
-        m_starupTime = DateTimeTool.NowTime;
+        m_startupTime = DateTimeTool.NowTime;
         Check();
         StartCoroutine(WaitCheck());
     }
     IEnumerator WaitCheck()
     {
         yield return new WaitForSeconds(60f);
-        TimeSpan timeSpan = DateTimeTool.NowTime - m_starupTime;
+        TimeSpan timeSpan = DateTimeTool.NowTime - m_startupTime;
         if (timeSpan.TotalHours >= 8)
         {
             bool isStartUI = Singleton<ViewModuleManager>.GetSingleton().IsOpened(ViewNames.GAME_START_VIEW);
             if (isStartUI)
             {
                 Check();
-                m_starupTime = DateTimeTool.NowTime;
+                m_startupTime = DateTimeTool.NowTime;
             }
         }
         StartCoroutine(WaitCheck());
@@ -85,7 +85,7 @@ public class AdvertisementController : MonoBehaviour
                 if (md5 != m_data.m_resMd5)
                 {
                     FileManager.DeleteFile(zipPath);
-                    FileManager.DelectDirectory(FilePathDef.m_pagePath + name);
+                    FileManager.DeleteDirectory(FilePathDef.m_pagePath + name);
                     DownZip(m_resourcesHttpPath + m_data.m_resInfo, zipPath, unzipPath);
                 }
                 else
@@ -320,7 +320,7 @@ public class AdvertisementController : MonoBehaviour
 [Serializable]
 public class AdvertisementData
 {
-    public int m_proticole;
+    public int m_protocol;
     public int m_resCode;
     public string m_resInfo = string.Empty;
     public string m_resMd5 = string.Empty;
@@ -344,7 +344,7 @@ public class AdvertisementData
         try
         {
             JsonData jsonData = JsonMapper.ToObject(jsonInfo);
-            m_proticole = int.Parse(jsonData["protocol_ver"].ToString());
+            m_protocol = int.Parse(jsonData["protocol_ver"].ToString());
             m_resCode = int.Parse(jsonData["res_code"].ToString());
             string data_value = jsonData["data"]["value"].ToString();
             JsonData value = JsonMapper.ToObject(data_value);

@@ -8,7 +8,7 @@ public class AudioPlayer : MonoBehaviour
 
 {
 
-    static AudioPlayer m_auduiPlayer = null;
+    static AudioPlayer m_audioPlayer = null;
 
     GameObject audioObj;
 
@@ -22,12 +22,12 @@ public class AudioPlayer : MonoBehaviour
 
     public static AudioPlayer Builder()
     {
-        if (m_auduiPlayer == null)
+        if (m_audioPlayer == null)
         {
-            m_auduiPlayer = new GameObject("AudioPlayer").AddComponent<AudioPlayer>();
-            DontDestroyOnLoad(m_auduiPlayer.gameObject);
+            m_audioPlayer = new GameObject("AudioPlayer").AddComponent<AudioPlayer>();
+            DontDestroyOnLoad(m_audioPlayer.gameObject);
         }
-        return m_auduiPlayer;
+        return m_audioPlayer;
     }
 
     void Awake()
@@ -85,7 +85,7 @@ public class AudioPlayer : MonoBehaviour
         Sound.Stop();
     }
 
-    public void UpdataSoundVolume()
+    public void UpdateSoundVolume()
     {
         if (Sound != null)
         {

@@ -42,7 +42,7 @@ public class AudioUtil : MonoBehaviour {
     public static void setSound(float sound) {
         // The volume is stored before the refresh call so that the refresh uses the new value.
         music.soundVolume = sound;
-        music.UpdataSoundVolume ();
+        music.UpdateSoundVolume ();
     }
 
     public static void setAudio(float audio) {

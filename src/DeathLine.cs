@@ -21,7 +21,7 @@ public class DeathLine:MonoBehaviour {
         deathLine.m_inductionObj = inductionObj;
         return deathLine;
     }
-    public GameDataModule GetGameDataModel()
+    public GameDataModule GetGameDataModule()
     {
 	    return Singleton<DataModuleManager>.GetSingleton().GetDataModule<GameDataModule>(DataNames.GAME);
     }
@@ -35,11 +35,11 @@ public class DeathLine:MonoBehaviour {
 		// m_distance is the total climbed since the start.
 		if (curRushData == null)
 		{
-			curRushData = GetGameDataModel().GetRushDataById(1);
+			curRushData = GetGameDataModule().GetRushDataById(1);
 		}
 		else if(m_distance>curRushData.Distance)
 		{
-			curRushData = GetGameDataModel().GetRushDataById(curRushData.ID + 1);
+			curRushData = GetGameDataModule().GetRushDataById(curRushData.ID + 1);
 		}
 
 		// Overwritten every frame, so an inspector value for m_speed has no effect while

@@ -54,12 +54,12 @@ public class ExtensionOP
     /// </summary>
     /// <returns>The by screen point.</returns>
     /// <param name="camera">Camera.</param>
-    /// <param name="refenrencePos">Refenrence position.</param>
+    /// <param name="referencePos">Reference position.</param>
     /// <param name="point">Point.</param>
-    public static Vector3 PositionByScreenPoint(Camera camera,Vector3 refenrencePos,Vector3 point){
+    public static Vector3 PositionByScreenPoint(Camera camera,Vector3 referencePos,Vector3 point){
         // The depth is the reference point's camera depth plus 200, so the result lies on the
         // screen ray 200 units beyond the reference point's depth.
-        float z = camera.WorldToScreenPoint(refenrencePos).z;
+        float z = camera.WorldToScreenPoint(referencePos).z;
         z+=200;
         return camera.ScreenToWorldPoint(new Vector3(point.x,point.y,z));
     }
@@ -82,11 +82,11 @@ public class ExtensionOP
     /// </summary>
     /// <returns>The position by point.</returns>
     /// <param name="camera">Camera.</param>
-    /// <param name="refenrencePos">Refenrence position.</param>
+    /// <param name="referencePos">Reference position.</param>
     /// <param name="point">Point.</param>
-    public static Vector3 MathPositionByPoint(Camera camera, Vector3 refenrencePos, Vector3 point){
-        Vector3 v3 = PositionByScreenPoint(camera, refenrencePos, point);
-        return MathPoint(camera.transform.position, MathQuaternion(v3, camera.transform.position),refenrencePos);
+    public static Vector3 MathPositionByPoint(Camera camera, Vector3 referencePos, Vector3 point){
+        Vector3 v3 = PositionByScreenPoint(camera, referencePos, point);
+        return MathPoint(camera.transform.position, MathQuaternion(v3, camera.transform.position),referencePos);
     }
 
     /// <summary>
@@ -101,10 +101,10 @@ public class ExtensionOP
         // This gets the ray's tilt from the horizontal, and the vertical gap divided by its sine
         // gives the length along the ray. For example, a camera 10 units above the reference
         // height with a 30° tilt gives 10 / 0.5 = 20 units.
-        float nearRoteted = Quaternion.Angle(Quaternion.Euler(0, angle.eulerAngles.y, angle.eulerAngles.z), angle);
+        float nearRotated = Quaternion.Angle(Quaternion.Euler(0, angle.eulerAngles.y, angle.eulerAngles.z), angle);
         Vector3 posInV = new Vector3(pos.x, referencePos.y, pos.z);
-        float posQian = Vector3.Distance(pos, posInV);
-        float x = posQian / Mathf.Sin(Mathf.PI * nearRoteted / 180);
+        float verticalGap = Vector3.Distance(pos, posInV);
+        float x = verticalGap / Mathf.Sin(Mathf.PI * nearRotated / 180);
        return angle * new Vector3(0,0, x) + pos;
     }
 }

@@ -28,7 +28,7 @@ public static class FileManager
     /// <summary>
     /// Deletes the folder and everything in it.
     /// </summary>
-    public static void DelectDirectory(string path)
+    public static void DeleteDirectory(string path)
     {
         if (Directory.Exists(path))
         {

@@ -25,13 +25,13 @@ public class GameStartViewModule : ViewModule,ILanguage
     private GameObject unlockedBg = null;
     private GameObject lockedBg = null;
     private GameObject RATE=null;
-    private GameObject Opition=null;
-    private UILabel PomptLabel=null;
+    private GameObject Option=null;
+    private UILabel PromptLabel=null;
 
     // 最终角色的状态
     private RoleLockType m_roleLockType;
     //解锁文本
-    private UILabel m_unlockLebal =null;
+    private UILabel m_unlockLabel =null;
     //HAND文本
     private UILabel m_HANDLabel = null;
 
@@ -52,13 +52,13 @@ public class GameStartViewModule : ViewModule,ILanguage
         m_logo = m_gameobjectDic["TITLE"];
         HAND = m_gameobjectDic["HAND"];
         RATE = m_gameobjectDic["RATE"];
-        Opition = m_gameobjectDic["Opition"];
-        PomptLabel = m_gameobjectDic["PomptLabel"].GetComponent<UILabel>();
+        Option = m_gameobjectDic["Opition"];
+        PromptLabel = m_gameobjectDic["PomptLabel"].GetComponent<UILabel>();
         starNum = m_gameobjectDic["starNum"].GetComponent<UILabel>();
         UIEventListener.Get(MainUISprite.gameObject).onClick= MainUISpriteClick;
         UIEventListener.Get(HAND.gameObject).onClick = MainUISpriteClick;
         UIEventListener.Get(RATE.gameObject).onClick = RATESpriteClick;
-        UIEventListener.Get(Opition.gameObject).onClick = OpitionSpriteClick;
+        UIEventListener.Get(Option.gameObject).onClick = OptionSpriteClick;
 
         m_nextDayButton = new NextDayButton()
         {
@@ -71,9 +71,9 @@ public class GameStartViewModule : ViewModule,ILanguage
         CostNum = m_gameobjectDic["CostNum"].GetComponent<UILabel>();
         UnlockButton = m_gameobjectDic["UnlockButton"].GetComponent<UIButton>();
         ViewTools.subscribeButtonEvent(UnlockButton.gameObject, new EventDelegate(UnLockHandler));
-        m_unlockLebal = m_gameobjectDic["UnlockLebal"].GetComponent<UILabel>();
+        m_unlockLabel = m_gameobjectDic["UnlockLebal"].GetComponent<UILabel>();
         m_HANDLabel = m_gameobjectDic["HANDLabel"].GetComponent<UILabel>();
-        PomptLabel.gameObject.SetActive(false);
+        PromptLabel.gameObject.SetActive(false);
         return m_gameobject;
     }
 
@@ -142,7 +142,7 @@ public class GameStartViewModule : ViewModule,ILanguage
                     m_roleLockType = RoleLockType.UNLOCKED;
                         bgBoxCollider.enabled = true;
                     HAND.SetActive(true);
-                    PomptLabel.gameObject.SetActive(false);
+                    PromptLabel.gameObject.SetActive(false);
                     UnlockButton.gameObject.SetActive(false);
                     UnlockButton.GetComponent<TweenRotation>().enabled = false;
                     UnlockButton.transform.localRotation = Quaternion.identity;
@@ -160,7 +160,7 @@ public class GameStartViewModule : ViewModule,ILanguage
                     // both back on so a tap starts play.
                     bgBoxCollider.enabled = false;
                     HAND.SetActive(false);
-                    PomptLabel.gameObject.SetActive(false);
+                    PromptLabel.gameObject.SetActive(false);
                     UnlockButton.gameObject.SetActive(true);
                     UnlockButton.GetComponent<BoxCollider>().enabled = true;
                     UnlockButton.GetComponent<TweenRotation>().enabled = false;
@@ -177,7 +177,7 @@ public class GameStartViewModule : ViewModule,ILanguage
                     m_roleLockType = RoleLockType.CAN_UNLOCK;
                     bgBoxCollider.enabled = false;
                     HAND.SetActive(false);
-                    PomptLabel.gameObject.SetActive(false);
+                    PromptLabel.gameObject.SetActive(false);
                     UnlockButton.gameObject.SetActive(true);
                     UnlockButton.GetComponent<BoxCollider>().enabled = true;
                     TweenRotation tweenRotation = UnlockButton.GetComponent<TweenRotation>();
@@ -249,11 +249,11 @@ public class GameStartViewModule : ViewModule,ILanguage
             // 解锁失败
             if (m_roleLockType == RoleLockType.CANNOT_UNLOCK)
             {
-                PomptLabel.text = LanguageManager.GetInfoByID(22);
-                PomptLabel.gameObject.SetActive(true);
+                PromptLabel.text = LanguageManager.GetInfoByID(22);
+                PromptLabel.gameObject.SetActive(true);
 
-                PomptLabel.GetComponent<TweenAlpha>().ResetToBeginning();
-                PomptLabel.GetComponent<TweenAlpha>().PlayForward();
+                PromptLabel.GetComponent<TweenAlpha>().ResetToBeginning();
+                PromptLabel.GetComponent<TweenAlpha>().PlayForward();
         }
         
     }
@@ -310,7 +310,7 @@ public class GameStartViewModule : ViewModule,ILanguage
         ViewModuleManager.GetSingleton().GetViewModule<ToScoreViewModule>(ViewNames.TOSCORE).OpenURL();
     }
 
-    private void OpitionSpriteClick(GameObject gameobject)
+    private void OptionSpriteClick(GameObject gameobject)
     {
         ViewModuleManager.GetSingleton().OpenView(ViewNames.SETTING);
     }
@@ -463,11 +463,11 @@ public class GameStartViewModule : ViewModule,ILanguage
     /// <summary>
     /// 设置解锁标签lebal
     /// </summary>
-    private void SetUnlockLebal()
+    private void SetUnlockLabel()
     {
-        if(m_unlockLebal != null)
+        if(m_unlockLabel != null)
         {
-            m_unlockLebal.text = LanguageManager.GetInfoByID(2);
+            m_unlockLabel.text = LanguageManager.GetInfoByID(2);
         }
     }
 
@@ -490,7 +490,7 @@ public class GameStartViewModule : ViewModule,ILanguage
         // OnOpen also calls this method, so the texts are set every time the view opens and not
         // only when the language changes.
         SetNextButtonLabel();
-        SetUnlockLebal();
+        SetUnlockLabel();
         SetHANDLabel();
     }
 }

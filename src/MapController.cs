@@ -3,7 +3,7 @@ using UnityEngine;
 
 
 /// <summary>
-/// Spawns map sections stacked upward, one every m_mapHight units, and keeps them in m_maps in
+/// Spawns map sections stacked upward, one every m_mapHeight units, and keeps them in m_maps in
 /// spawn order, so index 0 is always the oldest.
 /// </summary>
 public class MapController : MonoBehaviour
@@ -16,7 +16,7 @@ public class MapController : MonoBehaviour
         mapController.transform.position = Vector3.zero;
         return mapController;
     }
-    public float m_mapHight=15.0f;
+    public float m_mapHeight=15.0f;
     public List<GameObject> m_maps = new List<GameObject>(); //map组
     private GameObject m_inductionObj;
     private int m_loadMapCount;
@@ -30,7 +30,7 @@ public class MapController : MonoBehaviour
             // Fires once per section crossed. With the default height of 15 and two sections
             // preloaded, the first trigger needs y >= 15 and m_count == 2. After it, the next one
             // waits for y >= 30 and m_count == 3.
-            if (m_inductionObj.transform.position.y>=(m_loadMapCount+1)*m_mapHight && m_count==2+m_loadMapCount){ //玩家移动位置达到某个位置  再加载障碍
+            if (m_inductionObj.transform.position.y>=(m_loadMapCount+1)*m_mapHeight && m_count==2+m_loadMapCount){ //玩家移动位置达到某个位置  再加载障碍
                 LoadMap();
                 m_loadMapCount++;
                 // Loading comes before removing, so after each trigger the list is back to two
@@ -60,13 +60,13 @@ public class MapController : MonoBehaviour
     List<string> waveIdList;     //记录当前波数里生成的障碍
 	List<string> waveIdList2;     //记录当前波数里生成的障碍
     public void LoadMap(){ 
-	   	int random=GetObstacleId();
+	   	int obstacleId=GetObstacleId();
 	   	
-        GameObject obstacle = ResourcesManager.Load<GameObject>("Prefab/Game/Point/map"+random);  
+        GameObject obstacle = ResourcesManager.Load<GameObject>("Prefab/Game/Point/map"+obstacleId);  
 		GameObject map = GameObject.Instantiate(obstacle) as GameObject;
-		// Section n sits at y = n * m_mapHight, so with a height of 15 the third section (m_count
+		// Section n sits at y = n * m_mapHeight, so with a height of 15 the third section (m_count
 		// 2) is placed at y 30.
-		map.transform.position = new Vector3(0,m_count*m_mapHight,0);        
+		map.transform.position = new Vector3(0,m_count*m_mapHeight,0);        
         map.transform.parent = this.gameObject.transform;
 
 		GameObject Starobstacle = ResourcesManager.Load<GameObject>("Prefab/Effect/Effect_star");
@@ -145,7 +145,7 @@ public class MapController : MonoBehaviour
     }
 
     public GameObject GetFirstCannon() {
-        GameObject firstCannong = GameObject.Find("Fristcannon");
-        return firstCannong;
+        GameObject firstCannon = GameObject.Find("Fristcannon");
+        return firstCannon;
     } 
 }

@@ -32,8 +32,8 @@ public class OpEventListen : MonoBehaviour
     Vector2 m_touchFirstPoint;
     Vector2 m_touchSecondPoint;
 
-    Vector2 m_touchsTwoCenterPoint;
-    Vector2 m_touchsTwoCenterPosition;
+    Vector2 m_twoTouchCenterPoint;
+    Vector2 m_twoTouchCenterPosition;
     float moveX;
 
     /// <summary>
@@ -76,7 +76,7 @@ public class OpEventListen : MonoBehaviour
             {
                 m_touchFirstPoint = Input.GetTouch(0).position;
                 m_touchSecondPoint = Input.GetTouch(1).position;
-                m_touchsTwoCenterPoint = (m_touchFirstPoint + m_touchSecondPoint) / 2;
+                m_twoTouchCenterPoint = (m_touchFirstPoint + m_touchSecondPoint) / 2;
                 m_touchDistance = Vector2.Distance(m_touchFirstPoint,m_touchSecondPoint);
             }
 
@@ -94,7 +94,7 @@ public class OpEventListen : MonoBehaviour
                 m_touchDistance = m_currentDistance;
                 // The centre is fixed at the moment a finger lands, so it does not follow the
                 // fingers while they move.
-                Scroll(m_delta, m_touchsTwoCenterPoint);
+                Scroll(m_delta, m_twoTouchCenterPoint);
             }
         }
         else if (Input.touchCount == 1)

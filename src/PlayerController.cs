@@ -21,13 +21,13 @@ public class PlayerController : MonoBehaviour
         playerController.m_currentCannonBase = cannonBase;
         return playerController;
     }
-    public Animator GetAniamtor{
+    public Animator GetAnimator{
         get{
-            return m_aniamtor;
+            return m_animator;
         }
     }
     delegate void OnUpdate();
-    private Animator m_aniamtor;
+    private Animator m_animator;
     private CollisionListen m_collisionListen;
     private OnUpdate m_onUpdate;
     private Collider[] m_colliders;
@@ -47,9 +47,9 @@ public class PlayerController : MonoBehaviour
         m_gameDataModule = DataModuleManager.GetSingleton().GetDataModule<GameDataModule>(DataNames.GAME);
         m_collisionListen = CollisionListen.Builder(this.gameObject);
         m_collisionListen.m_onCollisionEnter = OnListenEnter;
-        m_aniamtor = gameObject.GetComponentInChildren<Animator>();
-        if (m_aniamtor){
-            m_animatorSpeed = m_aniamtor.speed;
+        m_animator = gameObject.GetComponentInChildren<Animator>();
+        if (m_animator){
+            m_animatorSpeed = m_animator.speed;
         }
         m_colliders = gameObject.GetComponentsInChildren<Collider>();
         m_renderers = gameObject.GetComponentsInChildren<Renderer>();
@@ -67,18 +67,18 @@ public class PlayerController : MonoBehaviour
         // Entering LOAD uses m_colliders, m_gameDataModule and the start height, so this call has
         // to stay after the lookups above.
         SetCurrentCannonBase(m_currentCannonBase);
-        ActiveeMissionEffect(false);
+        ActiveEmissionEffect(false);
     }
     void Update(){
         if (m_onUpdate!= null){
             m_onUpdate();
         }
     }
-    void PlayAniamtion(string animationName){
-        if (m_aniamtor == null){
+    void PlayAnimation(string animationName){
+        if (m_animator == null){
             return;
         }        
-        m_aniamtor.Play(animationName, 0, 0f);
+        m_animator.Play(animationName, 0, 0f);
     }
     public void SwitchType(PlayerType playerType)
     {
@@ -88,10 +88,10 @@ public class PlayerController : MonoBehaviour
         // repeated LOAD calls are let through.
         if (playerType == PlayerType.EMISSION && m_playerType == PlayerType.EMISSION) return;
         m_playerType = playerType;
-        if (m_aniamtor != null)
+        if (m_animator != null)
         {
             // Restores the speed captured in Start, which undoes any speed set by OnBomb.
-            m_aniamtor.speed = m_animatorSpeed;
+            m_animator.speed = m_animatorSpeed;
         }
         switch (playerType){
             case PlayerType.LOAD:
@@ -112,7 +112,7 @@ public class PlayerController : MonoBehaviour
                         {
                             m_isStill = true;
                             EventSystem.GetSingleton().DispatchEvent(new EventObject((int)EventID.ENLARGE, CameraSizeType.ENLARGE));
-                            PlayAniamtion("xuli");
+                            PlayAnimation("xuli");
                             // WaitForSeconds runs on scaled time, so at half speed the 0.2 s wait
                             // in WaitStill lasts about 0.4 real seconds.
                             Time.timeScale = 0.5f;
@@ -123,7 +123,7 @@ public class PlayerController : MonoBehaviour
                     else
                     {
                         m_currentCannonBase.SetStorageCapacity(false);
-                        PlayAniamtion("load");
+                        PlayAnimation("load");
                         m_isStill = false;
                     }
                     m_currentCannonBase.SwitchCannonType(CannonType.LOAD);
@@ -131,7 +131,7 @@ public class PlayerController : MonoBehaviour
                     // example, a barrel at y 45 with the first at y 5 gives 40.
                     m_gameDataModule.Distance = m_currentCannonBase.m_barrel.transform.position.y - m_startClamp;
                 }
-                ActiveeMissionEffect(false);
+                ActiveEmissionEffect(false);
                 EventSystem.GetSingleton().DispatchEvent(new EventObject((int)EventID.SWITCH_GAME_BACKGROUND,true));
                 EventSystem.GetSingleton().DispatchEvent(new EventObject((int)EventID.CAMERA_CONTROLLER,CameraType.LOOKCANNON));
 			break;
@@ -144,11 +144,11 @@ public class PlayerController : MonoBehaviour
                 transform.parent = null;
                 if (m_currentCannonBase){
                     if(m_currentCannonBase is CannonStill){
-                        PlayAniamtion("xulifashe"); 
+                        PlayAnimation("xulifashe"); 
                     }else{
-                        PlayAniamtion("emission"); 
+                        PlayAnimation("emission"); 
                     }
-                    ActiveeMissionEffect(true);
+                    ActiveEmissionEffect(true);
                     m_currentCannonBase.SwitchCannonType(CannonType.EMISSION);
                 }
                 EventSystem.GetSingleton().DispatchEvent(new EventObject((int)EventID.SWITCH_GAME_BACKGROUND, false));
@@ -162,9 +162,9 @@ public class PlayerController : MonoBehaviour
                     trail.enabled=false;
                 }
                 EventSystem.GetSingleton().DispatchEvent(new EventObject((int)EventID.CAMERA_CONTROLLER, CameraType.SHAKE));
-                PlayAniamtion("death");
+                PlayAnimation("death");
 			m_onUpdate= null;
-                ActiveeMissionEffect(false);
+                ActiveEmissionEffect(false);
                 // With the callback gone, contacts after death no longer reach obstacles'
                 // CollisionRegister.
                 m_collisionListen.m_onCollisionEnter = null;
@@ -199,12 +199,12 @@ public class PlayerController : MonoBehaviour
     /// <param name="speed">Speed.</param>
     public void OnBomb(float speed)
     {
-        if (m_aniamtor == null)
+        if (m_animator == null)
         {
             return;
         }
-        m_aniamtor.speed = speed;
-        m_aniamtor.Play("bomb");
+        m_animator.speed = speed;
+        m_animator.Play("bomb");
     }
     public void SetCurrentCannonBase(CannonBase cannonBase){
         m_currentCannonBase = cannonBase;
@@ -213,7 +213,7 @@ public class PlayerController : MonoBehaviour
     public CannonBase GetCurrentCannonBase(){
         return m_currentCannonBase;
     }
-    public void ActiveeMissionEffect(bool active, bool isMax = false)
+    public void ActiveEmissionEffect(bool active, bool isMax = false)
     {
         if (isMax)
         {

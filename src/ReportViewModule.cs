@@ -57,13 +57,13 @@ public class ReportViewModule : ViewModule, ILanguage
         UmengUtils.m_builder.SendMessageByID(GAEventType.SINGLEBUREAUSCORE, GetGameDataModule().AllCount.ToString());
 
         //插屏广告
-        int temp = PlayerPrefs.GetInt("AllBureaus", 0);
+        int playTimes = PlayerPrefs.GetInt("AllBureaus", 0);
         // Interstitial ads start only after more than 10 rounds and then fire every third round:
         // with AllBureaus at 13, 16 or 19 the offset 3, 6, 9 divides by 3 and the ad shows; at 14
         // or 15 it does not.
-        if (temp > 10)
+        if (playTimes > 10)
         {
-            int count = temp - 10;
+            int count = playTimes - 10;
             if (count % 3 == 0)
             {
                 CMPAdmobManager.Instance.ShowInterstitialAd();

@@ -21,7 +21,7 @@ public class RoleStateBehaviourScript : MonoBehaviour
 
     public int m_roleId;
 
-    private Animator m_aniamtor;
+    private Animator m_animator;
 
     private Gift_Sheet1 gift;
 
@@ -57,19 +57,19 @@ public class RoleStateBehaviourScript : MonoBehaviour
 
     public void setDataId(int id)
     {
-        m_aniamtor = gameObject.GetComponentInChildren<Animator>();
+        m_animator = gameObject.GetComponentInChildren<Animator>();
         m_roleId = id;
         gift = GetGameDataModule().GetGiftDataById(id);
     }
 
 
-    private void PlayAniamtion(string animationName)
+    private void PlayAnimation(string animationName)
     {
-        if (m_aniamtor == null)
+        if (m_animator == null)
         {
             return;
         }
-        m_aniamtor.Play(animationName, 0, 0);
+        m_animator.Play(animationName, 0, 0);
     }
 
     private GameObject m_ice;
@@ -79,8 +79,8 @@ public class RoleStateBehaviourScript : MonoBehaviour
         switch (locktype)
         {
             case RoleLockType.UNLOCKED:
-                PlayAniamtion("idle");
-                DestoryIceGameobject();
+                PlayAnimation("idle");
+                DestroyIceGameobject();
                 break;
             case RoleLockType.CANNOT_UNLOCK:
                 CreateIceGameobject();
@@ -98,28 +98,28 @@ public class RoleStateBehaviourScript : MonoBehaviour
     {
         if (m_roleLockType == RoleLockType.CAN_UNLOCK)
         {
-            PlayAniamtion("pose");
+            PlayAnimation("pose");
             Singleton<EventSystem>.GetSingleton().DispatchEvent(new EventObject((int)EventType.HOME_HANDLE_ROLE_LOCK_CAN_UNLOCK, gift));
         }
         else if (m_roleLockType == RoleLockType.DEFAULT)
         {
-            PlayAniamtion("idle");
+            PlayAnimation("idle");
             Singleton<EventSystem>.GetSingleton().DispatchEvent(new EventObject((int)EventType.HOME_HANDLE_ROLE_LOCK_UNLOCKED, gift));
         }
         else if (m_roleLockType == RoleLockType.UNLOCKED)
         {
-            PlayAniamtion("idle");
+            PlayAnimation("idle");
             Singleton<EventSystem>.GetSingleton().DispatchEvent(new EventObject((int)EventType.HOME_HANDLE_ROLE_LOCK_UNLOCKED, gift));
         }
         else if (m_roleLockType == RoleLockType.CANNOT_UNLOCK)
         {
-            PlayAniamtion("pose");
+            PlayAnimation("pose");
             Singleton<EventSystem>.GetSingleton().DispatchEvent(new EventObject((int)EventType.HOME_HANDLE_ROLE_LOCK_LOCKED, gift));
         }
     }
     public void UnSelectedHandler()
     {
-        PlayAniamtion("pose");
+        PlayAnimation("pose");
 
     }
     /// <summary>
@@ -137,7 +137,7 @@ public class RoleStateBehaviourScript : MonoBehaviour
         }
     }
 
-    private void DestoryIceGameobject()
+    private void DestroyIceGameobject()
     {
         if (m_ice!=null)
         {

@@ -155,14 +155,14 @@ public class PlayTests : EventObserver
             game.Play("tap");
             game.Until(() => Cannon(game) is CannonStill);
             Assert.Equal(0.5f, Time.timeScale);
-            Assert.Equal("xuli", Player(game).GetAniamtor.m_state);
+            Assert.Equal("xuli", Player(game).GetAnimator.m_state);
             // A tap does nothing while it charges; it fires 0.5 s of slowed time later, back at full speed.
             game.Play("tap", "wait 0.5");
             Assert.Equal(PlayerType.LOAD, Player(game).m_playerType);
             Assert.Equal(1, Time.timeScale);
             game.Play("wait 0.3");
             Assert.Equal(PlayerType.EMISSION, Player(game).m_playerType);
-            Assert.Equal("xulifashe", Player(game).GetAniamtor.m_state);
+            Assert.Equal("xulifashe", Player(game).GetAnimator.m_state);
             game.Play("wait 1");
             Assert.Equal(Part<CannonBase>(game, 30, "cannon1"), Cannon(game));
             game.Play("tap", "wait 0.05");
@@ -294,8 +294,8 @@ public class PlayTests : EventObserver
             Assert.Equal(5, Time.time - start, 1);
             Assert.Equal(2, held.GetAnimator.speed);
             Assert.NotNull(held.m_barrel.transform.Find("Effect_dapao"));
-            Assert.Equal("bomb", Player(game).GetAniamtor.m_state);
-            Assert.Equal(2, Player(game).GetAniamtor.speed);
+            Assert.Equal("bomb", Player(game).GetAnimator.m_state);
+            Assert.Equal(2, Player(game).GetAnimator.speed);
             // The cannon left in time keeps its barrel.
             Assert.NotEqual("Bomb", left.GetAnimator.m_state);
             game.Play("wait 1.1");

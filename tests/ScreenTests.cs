@@ -114,7 +114,7 @@ public class ScreenTests
     }
 
     [Fact]
-    public void RateOpensTheStoreAndOpitionOpensTheSettings()
+    public void RateOpensTheStoreAndOptionOpensTheSettings()
     {
         using (GameRun game = new GameRun())
         {
