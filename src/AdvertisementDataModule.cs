@@ -104,11 +104,11 @@ public class AdvertisementDataModule : DataModule
         get {
             int isFirst = PlayerPrefs.GetInt("FirstAdvertisementLogin",0);
                 // Stored inverted: 0 (or unset) means true, so a fresh install reports first use.
-                return isFirst==0?true:false;
+                return isFirst==0;
 
         }
         set {
-            PlayerPrefs.SetInt("FirstAdvertisementLogin", value==false?1:0);
+            PlayerPrefs.SetInt("FirstAdvertisementLogin", value?0:1);
         }
     }
 

@@ -70,7 +70,7 @@ public class AnimationSpriteSheet:MonoBehaviour{
 	   // coroutine is started, so playback stops here.
 	   if (m_index > m_currentClip.m_endFrame)
 	   {
-		   if ((int) m_currentClip.m_clipLoop == 0)
+		   if (m_currentClip.m_clipLoop == ClipLoop.Stop)
 		   {
 			   m_index = m_currentClip.m_endFrame;
 		   }

@@ -11,7 +11,7 @@ public class AudioDataModule : DataModule
         get
         {
             // Unset means sound on; only a stored 1 counts as open.
-            return PlayerPrefs.GetInt("IsAudioOpen", 1) == 1 ? true : false;
+            return PlayerPrefs.GetInt("IsAudioOpen", 1) == 1;
         }
     }
 

@@ -277,7 +277,7 @@ public class GameStartViewModule : ViewModule,ILanguage
     {
         yield return new WaitForSeconds(0.001f);
         Singleton<GameApp>.GetSingleton().GetState<GameState>(StateNames.GAME).GetGameController.GetOpController.m_opListen.IsListen = true;
-        Singleton<EventSystem>.GetSingleton().DispatchEvent(new EventObject((int)EventType.GAME_READY, (object)PlayerType.EMISSION));
+        Singleton<EventSystem>.GetSingleton().DispatchEvent(new EventObject((int)EventType.GAME_READY, PlayerType.EMISSION));
     }
 
     /// <summary>
@@ -420,7 +420,6 @@ public class GameStartViewModule : ViewModule,ILanguage
         TimeSpan timespan = RestText();
         if (timespan <= TimeSpan.Zero)
         {
-            timespan = TimeSpan.Zero;
             UnityEngine.Debug.Log("可以开包了！！！");
             SwitchLockState(LockState.UNLOCK);
         }

@@ -12,7 +12,7 @@ public class MapController : MonoBehaviour
     /// Builder this instance.
     /// </summary>
     public static MapController Builder(){
-        MapController mapController = new GameObject("MapController").AddComponent<MapController>() as MapController;
+        MapController mapController = new GameObject("MapController").AddComponent<MapController>();
         mapController.transform.position = Vector3.zero;
         return mapController;
     }
@@ -63,14 +63,14 @@ public class MapController : MonoBehaviour
 	   	int obstacleId=GetObstacleId();
 	   	
         GameObject obstacle = ResourcesManager.Load<GameObject>("Prefab/Game/Point/map"+obstacleId);  
-		GameObject map = GameObject.Instantiate(obstacle) as GameObject;
+		GameObject map = GameObject.Instantiate(obstacle);
 		// Section n sits at y = n * m_mapHeight, so with a height of 15 the third section (m_count
 		// 2) is placed at y 30.
 		map.transform.position = new Vector3(0,m_count*m_mapHeight,0);        
         map.transform.parent = this.gameObject.transform;
 
 		GameObject Starobstacle = ResourcesManager.Load<GameObject>("Prefab/Effect/Effect_star");
-		GameObject starobj = GameObject.Instantiate(Starobstacle) as GameObject;
+		GameObject starobj = GameObject.Instantiate(Starobstacle);
 		starobj.transform.position = map.transform.position;        
         starobj.transform.parent = map.transform;
 
@@ -145,7 +145,6 @@ public class MapController : MonoBehaviour
     }
 
     public GameObject GetFirstCannon() {
-        GameObject firstCannon = GameObject.Find("Fristcannon");
-        return firstCannon;
+        return GameObject.Find("Fristcannon");
     } 
 }

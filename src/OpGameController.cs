@@ -22,7 +22,7 @@ public class OpGameController {
     }
 
     public void OnDragMove(float deltaX) {
-         Singleton<EventSystem>.GetSingleton().DispatchEvent(new EventObject((int)EventTypes.UPDATE_MOVE, (object)deltaX));
+         Singleton<EventSystem>.GetSingleton().DispatchEvent(new EventObject((int)EventTypes.UPDATE_MOVE, deltaX));
     }
 
     /// <summary>

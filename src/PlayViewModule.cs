@@ -17,7 +17,7 @@ public class PlayViewModule : ViewModule
     //获得必要的组件引用
     public GameObject OnCreate()
     {
-        m_gameobject = GameObject.Instantiate(ResourcesManager.Load<GameObject>("Prefab/UI/PlayUI")) as GameObject;
+        m_gameobject = GameObject.Instantiate(ResourcesManager.Load<GameObject>("Prefab/UI/PlayUI"));
         m_gameobjectDic = ViewTools.collectAllGameObjects(m_gameobject);
         // The indexer throws if the prefab has no object with this name.
         ScoreLabel = m_gameobjectDic["ScoreLabel"].GetComponent<UILabel>();

@@ -16,7 +16,7 @@ public class PlayerController : MonoBehaviour
 		GameDataModule _gameDataModule=DataModuleManager.GetSingleton().GetDataModule<GameDataModule>(DataNames.GAME);
 		_gameDataModule.LastPlayRoleId=selectRoleId;
 		LocalModels.Bean.Gift_Sheet1 _gift=_gameDataModule.GetGiftDataById(selectRoleId);
-        GameObject obj = GameObject.Instantiate(ResourcesManager.Load<GameObject>("Prefab/Game/Role/"+_gift.RoleModelName)) as GameObject;
+        GameObject obj = GameObject.Instantiate(ResourcesManager.Load<GameObject>("Prefab/Game/Role/"+_gift.RoleModelName));
         PlayerController playerController = obj.AddComponent<PlayerController>();
         playerController.m_currentCannonBase = cannonBase;
         return playerController;

@@ -349,11 +349,10 @@ public class ReportViewModule : ViewModule, ILanguage
     {
         yield return new WaitForSeconds(0.5f);
         System.TimeSpan _timespan = RestUnpackageText();
-        // A negative span means the timer has already expired; it is clamped and treated the same
-        // as exactly zero.
-        if (_timespan <= new TimeSpan(0, 0, 0))
+        // A negative span means the timer has already expired and is treated the same as exactly
+        // zero.
+        if (_timespan <= TimeSpan.Zero)
         {
-            _timespan = new TimeSpan(0, 0, 0);
             Debug.Log("可以开包了！！！");
             SwitchButtonType(ButtonType.PACKAGE);
         }

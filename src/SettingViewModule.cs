@@ -143,7 +143,7 @@ public class SettingViewModule : ViewModule,ILanguage, Module,EventObserver
                 // Volume is applied on receipt of event 25, not in the click handler, so anything
                 // that dispatches event 25 mutes or unmutes the whole game. For example, false
                 // sets the volume to 0 and true sets it to 1.
-                AudioListener.volume = isOpen == true ? 1 : 0;
+                AudioListener.volume = isOpen ? 1 : 0;
 
                 RefreshMusic(isOpen);
                 break;

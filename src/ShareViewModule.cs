@@ -39,8 +39,7 @@ public class ShareViewModule : ViewModule,ILanguage, Module,EventObserver
         // The score is copied from the report view's label rather than from game data. The report
         // view must therefore already be created, and the text shown is whatever that label holds
         // right now.
-        string scoreNumberString = ViewModuleManager.GetSingleton().GetViewModule<ReportViewModule>(ViewNames.REPORT_VIEW).ScoreNumber.text;
-        m_scoreNumber.text = scoreNumberString;
+        m_scoreNumber.text = ViewModuleManager.GetSingleton().GetViewModule<ReportViewModule>(ViewNames.REPORT_VIEW).ScoreNumber.text;
 
         OnLanguageChange(DataModuleManager.GetSingleton().GetDataModule<LanguageDataModule>(DataNames.LANGUAGE)
             .CurrentLanguage);

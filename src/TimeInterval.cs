@@ -46,7 +46,7 @@ public class TimeInterval
     public void SendTimeInterval()
     {
         // The returned value is unused here; only the count changes.
-        int time = GetTime();
+        GetTime();
         //发射次数加1
         CannonCount += 1;
     }
