@@ -109,7 +109,7 @@ public class AdvertisementController : MonoBehaviour
             }
             File.WriteAllBytes(zipPath, rw.bytes);
             string error = string.Empty;
-            Debuger.Log(FilePathDef.m_pagePath);
+            Debug.Log(FilePathDef.m_pagePath);
             FileManager.CreateDirectory(unzipPath);
             if (Zip.UnZipFile(zipPath, unzipPath, out error))
             {

@@ -1,5 +1,5 @@
 /// <summary>
-/// One number can stand under several names; the table is in DESIGN section 4.
+/// One number can stand under several names.
 /// </summary>
 public enum EventTypes
 {

@@ -27,7 +27,7 @@ public class WWWManager : MonoBehaviour
         yield return www;
         if (!string.IsNullOrEmpty(www.error))
         {
-            Debuger.Log("WWW error " + url + ": " + www.error);
+            Debug.Log("WWW error " + url + ": " + www.error);
             if (onError != null)
             {
                 onError(url, www);

@@ -178,10 +178,3 @@ namespace UnityEngine
         public static void DrawLine(Vector3 from, Vector3 to) { }
     }
 }
-
-// Namespaces the scripts name in their usings.
-namespace UnityEngine.Events { class Unused { } }
-namespace UnityEngine.EventSystems { class Unused { } }
-namespace UnityEngine.UI { class Unused { } }
-namespace UnityEngine.Serialization { class Unused { } }
-namespace UnityEngine.SocialPlatforms { class Unused { } }
