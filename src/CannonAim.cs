@@ -46,10 +46,10 @@ public class CannonAim : CannonBase {
 		m_barrel.transform.rotation = AxialEuler(Quaternion.Euler(0f,0f,-m_startAngle));
 		m_isStop = true;
 
-		DrawLineRenderer();
+		RemoveLineRenderer();
 	}
 
-	protected void DrawLineRenderer() {
+	protected void RemoveLineRenderer() {
 		m_lineRenderer = gameObject.GetComponentInChildren<LineRenderer>();
 		if(m_lineRenderer != null) {
 			Destroy(m_lineRenderer);

@@ -90,7 +90,7 @@ public class CannonAimAndMobile : CannonBase {
 			m_barrel.transform.rotation = AxialEuler(Quaternion.Euler(0f,0f,-m_startAngle));
 			m_isStop = true;
 
-			DrawLineRenderer();
+			RemoveLineRenderer();
 		} else {
 			Debug.LogError("barrel is null!");
 		}
@@ -154,7 +154,7 @@ public class CannonAimAndMobile : CannonBase {
 		}
 	}
 
-	protected void DrawLineRenderer() {
+	protected void RemoveLineRenderer() {
 		m_lineRenderer = gameObject.GetComponentInChildren<LineRenderer>();
 		if(m_lineRenderer != null) {
 			Destroy(m_lineRenderer);
